@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Net.Sockets;
+using System.IO;
+using System.Threading;
+namespace ixroto.Tcp
+{
+      public class Listener
+      {
+            /// <summary>
+            /// Swaps in a fresh list under the lock, so each message is returned once while the
+            /// reader keeps filling the new list.
+            /// </summary>
+            public List<byte[]> GetMessages()
+            {
+                  lock ("Get")
+                  {
+                        List<byte[]> _OldMessages = _Messages;
+                        this._Messages = new List<byte[]>();
+                        return _OldMessages;
+                  }
+            }
+            List<byte[]> _Messages = new List<byte[]>();
+            public TcpClient _TcpClient;
+            public bool _Connected
+            {
+                  get
+                  {
+                        return _TcpClient.Connected;
+                  }
+            }
+            /// <summary>
+            /// Blocks, reading until the connection drops, so run it on its own thread.
+            /// </summary>
+            public void start()
+            {
+                  _TcpClient.ReceiveBufferSize = 100;
+                  _TcpClient.SendBufferSize = 100;
+                  NetworkStream _Stream = _TcpClient.GetStream();
+                  BinaryReader _Reader = new BinaryReader(_Stream);
+                  while (_TcpClient.Connected)
+                  {
+                        try
+                        {
+                              // A message is a one-byte length followed by that many bytes; a zero
+                              // length queues an empty array.
+                              byte _Length = _Reader.ReadByte();
+                              // At end of stream this can return fewer bytes than the length says.
+                              byte[] _buffer = _Reader.ReadBytes(_Length);
+                              lock ("Get")
+                              {
+                                    _Messages.Add(_buffer);
+                              }
+                        }
+                        catch (System.Net.Sockets.SocketException)
+                        {
+                        }
+                        catch (System.IO.IOException)
+                        { }
+                        System.Threading.Thread.Sleep(1);
+                  }
+            }
+      }
+}

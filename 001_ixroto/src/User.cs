@@ -1,0 +1,16 @@
+namespace ixroto
+{
+    /// <summary>
+    /// Plain data holder whose public fields start as null or zero.
+    /// </summary>
+    public class User
+    {
+        public string name;
+        public string appName;
+        public string hostName;
+        public int port;
+        public User()
+        {
+        }
+    }
+}

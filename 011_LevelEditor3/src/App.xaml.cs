@@ -1,0 +1,12 @@
+using System.Windows;
+using SpaceGame;
+
+namespace LevelEditor3
+{
+	/// <summary>
+	/// Application class with no members of its own.
+	/// </summary>
+	public class App :Application
+	{
+	}
+}

@@ -1,0 +1,16 @@
+using System.Net.Sockets;
+using ixroto;
+using ixroto.Tcp;
+
+namespace Server
+{
+    class Program
+    {
+        static void Main()
+        {
+            // Port 5300 is the only listening port; clients must connect to it.
+            Server _aServer = new Server(5300);
+            _aServer.Start();
+        }
+    }
+}
