@@ -313,6 +313,7 @@ namespace WpfApplication18
             // Each file gets a fresh table and an empty menu, so rules from the previous file do
             // not carry over.
             matrixTable = new MatrixTable(cm);
+            dispacherTimer.Start();
             // The path must be stored in settings before LoadFile, because getSaveFileName builds
             // the settings file name from this setting.
             Properties.Settings.Default.FilePath = path;

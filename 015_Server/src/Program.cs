@@ -39,7 +39,6 @@ namespace Server
 			{
 				TcpClient _TcpClient = _Listener.AcceptTcpClient();
 				Client _Client = new Client(_TcpClient);
-				_Clients.Add(_Client);
 				_Client._Clients = _Clients;
 				int id = Arrays.putToNextFreePlace(_Client, _Clients);
 				_Client._id = id;
@@ -61,7 +60,6 @@ namespace Server
 			_Sender._TcpClient = _TcpClient;
 			_Listener = new ixroto.Tcp.Listener();
 			_Listener._TcpClient = _TcpClient;
-			SendID();
 		}
 
 		private void SendID()
@@ -87,7 +85,8 @@ namespace Server
 		{
 			// The handler is attached before listening starts, so no received packet is missed.
 			_Listener._onReceive += Listener__onReceive;
-			_Listener.start();
+			SendID();
+			new System.Threading.Thread(_Listener.start).Start();
 		}
 
 		private void Listener__onReceive(byte[] _data)

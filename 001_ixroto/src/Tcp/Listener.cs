@@ -21,6 +21,7 @@ namespace ixroto.Tcp
             }
             List<byte[]> _Messages = new List<byte[]>();
             public TcpClient _TcpClient;
+            public event System.Action<byte[]> _onReceive;
             public bool _Connected
             {
                   get
@@ -50,6 +51,13 @@ namespace ixroto.Tcp
                               {
                                     _Messages.Add(_buffer);
                               }
+                              if (_onReceive != null) _onReceive(_buffer);
+                        }
+                        catch (EndOfStreamException)
+                        {
+                              // The peer closed the connection: closing ours lets _Connected
+                              // tell it and ends the loop.
+                              _TcpClient.Close();
                         }
                         catch (System.Net.Sockets.SocketException)
                         {

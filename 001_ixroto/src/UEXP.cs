@@ -1,0 +1,8 @@
+using System;
+
+namespace ixroto
+{
+    public class UEXP : Exception
+    {
+    }
+}

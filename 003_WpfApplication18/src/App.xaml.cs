@@ -1,0 +1,10 @@
+namespace WpfApplication18 {
+    using System.Windows;
+    
+    
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App : System.Windows.Application {
+    }
+}
