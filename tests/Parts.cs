@@ -28,6 +28,8 @@ namespace Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
+            // Lets paths written with backslashes resolve, as the README's start commands do.
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
             return Process.Start(info);
         }
 
@@ -69,6 +71,13 @@ namespace Tests
         {
             Client = Parts.Connect(port);
             reader = new BinaryReader(Client.GetStream());
+        }
+
+        public byte[] Read(byte type)
+        {
+            byte[] frame;
+            do frame = Read(); while (frame[1] != type);
+            return frame;
         }
 
         public byte[] Read()

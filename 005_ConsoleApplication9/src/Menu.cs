@@ -84,10 +84,10 @@ namespace ConsoleApplication9
         BinaryWriter _BinaryWriter = new BinaryWriter(_MemoryStream);
         if (_SendTo != null)
         {
-          _BinaryWriter.Write((byte)PacketType.PrivateMessageTo);
+          _BinaryWriter.Write((byte)PacketType.sendTo);
           _BinaryWriter.Write((byte)_SendTo);
         }
-        _BinaryWriter.Write((byte)PacketType.Nick);
+        _BinaryWriter.Write((byte)PacketType.nick);
         _BinaryWriter.Write(Settings.Default._Nick);
 
         _Sender.Send(_MemoryStream.ToArray());
@@ -109,13 +109,13 @@ namespace ConsoleApplication9
           #region Server
           switch (commandType)
           {
-            case PacketType.NewId:
+            case PacketType.playerid:
               {
                 _ID = _BinaryReader.ReadByte();
                 DConsole.WriteLine("ID Received:" + _ID);
               }
               break;
-            case PacketType.NewMap:
+            case PacketType.map:
               {
                 if (_GameStatus == GameStatus.started)
                   Debugger.Break();
@@ -138,7 +138,7 @@ namespace ConsoleApplication9
           #region Game Packets
           switch (commandType)
           {
-            case PacketType.Positions:
+            case PacketType.possitions:
               {
                 // A position from an unseen id registers that player, which also sends our nick to
                 // them.
@@ -148,7 +148,7 @@ namespace ConsoleApplication9
                 _RemotePlayer.angle = _BinaryReader.ReadInt16();
               }
               break;
-            case PacketType.LeaveGame:
+            case PacketType.PlayerLeaved:
               {
                 // A later packet from the same id recreates the player with no label until its
                 // Nick arrives.
@@ -156,7 +156,7 @@ namespace ConsoleApplication9
                 DConsole.WriteLine("Player Leaved " + senderId);
               }
               break;
-            case PacketType.Nick:
+            case PacketType.nick:
               {
                 RemotePlayer _RemotePlayer = CreateOrGetPlayer(senderId);
                 _RemotePlayer._Nick = _BinaryReader.ReadString();
@@ -164,7 +164,7 @@ namespace ConsoleApplication9
               break;
             // Another player reached the finish, so this client advances to the next map in its
             // own list.
-            case PacketType.NewMap:
+            case PacketType.map:
               NewGame();
               break;
           }
@@ -233,7 +233,7 @@ namespace ConsoleApplication9
             using (MemoryStream _MemoryStream = new MemoryStream())
             {
               BinaryWriter _BinaryWriter = new BinaryWriter(_MemoryStream);
-              _BinaryWriter.Write((byte)PacketType.NewMap);
+              _BinaryWriter.Write((byte)PacketType.map);
               _Sender.Send(_MemoryStream.ToArray());
             }
           }
@@ -267,7 +267,7 @@ namespace ConsoleApplication9
         using (MemoryStream _MemoryStream = new MemoryStream())
         {
           BinaryWriter _BinaryWriter = new BinaryWriter(_MemoryStream);
-          _BinaryWriter.Write((byte)PacketType.Positions);
+          _BinaryWriter.Write((byte)PacketType.possitions);
           // Truncated to Int16 to match the ReadInt16 calls on receive.
           _BinaryWriter.Write((short)_Game._Player._x);
           _BinaryWriter.Write((short)_Game._Player._y);

@@ -75,7 +75,7 @@ namespace ConsoleApplication19 {
 				_isClient = true;
 				Console.Write("IP address(empty = localhost):");
 				var _IPAddress = Console.ReadLine();
-				if (_IPAddress.Length == 0) _IPAddress = "203.0.113.45";
+				if (_IPAddress.Length == 0) _IPAddress = "localhost";
 				_TcpClient = new TcpClient();
 				_TcpClient.Connect(_IPAddress, _Port);
 			}

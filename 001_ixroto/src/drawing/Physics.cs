@@ -7,7 +7,7 @@ namespace ixroto.drawing {
 	/// 2D vector helpers working on System.Drawing.PointF; angles are in degrees and vectors are
 	/// not assumed to be unit length.
 	/// </summary>
-	public class Physics {
+	public static class Physics {
 		public static PointF? LineCollision(PointF p11, PointF p12, PointF p21, PointF p22) {
 			return LineCollision(p11, p12, p21, p22, true);
 		}
@@ -82,7 +82,7 @@ namespace ixroto.drawing {
 			return new PointF(_PointF1.X + _PointF2.X, _PointF1.Y + _PointF2.Y);
 		}
 
-		public static PointF Mul(PointF _PointF, float _float) {
+		public static PointF Mul(this PointF _PointF, float _float) {
 			return new PointF(_PointF.X * _float, _PointF.Y * _float);
 		}
 

@@ -27,7 +27,7 @@ namespace ConsoleApplication9.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("203.0.113.10")]
+        [global::System.Configuration.DefaultSettingValueAttribute("127.0.0.1")]
         public string _Ip {
             get {
                 return ((string)(this["_Ip"]));
