@@ -49,6 +49,8 @@ namespace Tests
                 host.StandardInput.Flush();
                 using (var peer = new FrameClient(5300))
                 {
+                    // The peer starts a round once the host's window is open, as a player would.
+                    System.Threading.Thread.Sleep(2000);
                     peer.Send(45);
                     Assert.Equal(5, peer.Read()[0]);
                     peer.Send(9);

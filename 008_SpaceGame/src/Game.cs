@@ -10,9 +10,7 @@ using System.IO;
 using System.Linq;
 using ixroto.drawing;
 using SdlDotNet.Particles;
-using SdlDotNet.Particles.Initializers;
 using ixroto;
-using SdlDotNet.Particles.Modifiers;
 using IrrKlang;
 
 namespace SpaceGame

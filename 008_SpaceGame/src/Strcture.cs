@@ -25,6 +25,14 @@ namespace SpaceGame
         }
     }
 
+    /// <summary>
+    /// Keys of the animations that SpriteObject reads.
+    /// </summary>
+    public static class ACTIONS
+    {
+        public const string Default = "Default";
+    }
+
     public abstract class SpriteObject : AnimatedSprite
     {
         // angle is measured in degrees, not radians

@@ -22,10 +22,40 @@ namespace SdlDotNet.Core
         public static float SecondsElapsed { get { return (float)started.Elapsed.TotalSeconds; } }
     }
 
+    public class VideoResizeEventArgs : EventArgs
+    {
+        public int Width;
+        public int Height;
+    }
+
+    public class Vector
+    {
+        public float X;
+        public float Y;
+
+        /// <summary>
+        /// A vector of the length pointing at the angle in degrees, clockwise from the X axis on
+        /// the screen.
+        /// </summary>
+        public static Vector FromDirection(int degrees, float length)
+        {
+            double radians = degrees * Math.PI / 180;
+            return new Vector { X = (float)(Math.Cos(radians) * length), Y = (float)(Math.Sin(radians) * length) };
+        }
+    }
+
     public static class Events
     {
         public static event EventHandler<TickEventArgs> Tick;
-        internal static event EventHandler<KeyboardEventArgs> KeyboardDown;
+        public static event EventHandler<KeyboardEventArgs> KeyboardDown;
+        public static event EventHandler<VideoResizeEventArgs> VideoResize;
+        public static event EventHandler<MouseMotionEventArgs> MouseMotion;
+        internal static event EventHandler<MouseButtonEventArgs> MouseButton;
+
+        public static void Close()
+        {
+            Video.Window.Close();
+        }
 
         /// <summary>
         /// About 60 ticks a second until the window is closed.
@@ -50,6 +80,26 @@ namespace SdlDotNet.Core
         internal static void CallKeyboardDown(Key key)
         {
             if (KeyboardDown != null) KeyboardDown(null, new KeyboardEventArgs { Key = key });
+        }
+
+        internal static void CallMouseMotion()
+        {
+            if (MouseMotion != null) MouseMotion(null, new MouseMotionEventArgs());
+        }
+
+        internal static void CallMouseButton(MouseButtons button, bool pressed)
+        {
+            var args = new MouseButtonEventArgs
+            {
+                Button = button == MouseButtons.Left ? Input.MouseButton.PrimaryButton : Input.MouseButton.None,
+                ButtonPressed = pressed,
+            };
+            if (MouseButton != null) MouseButton(null, args);
+        }
+
+        internal static void CallVideoResize(System.Drawing.Size size)
+        {
+            if (VideoResize != null) VideoResize(null, new VideoResizeEventArgs { Width = size.Width, Height = size.Height });
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using SdlDotNet.Graphics.Primitives;
 using SdlDotNet.Graphics.Sprites;
@@ -29,6 +30,7 @@ namespace SdlDotNet.Graphics
         public Surface(int width, int height)
         {
             Bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+            Fill(Color.Black);
         }
 
         internal Surface(Bitmap bitmap)
@@ -64,10 +66,34 @@ namespace SdlDotNet.Graphics
             Blit(source, new Point());
         }
 
+        /// <summary>
+        /// Copies only the part that falls on this surface.
+        /// </summary>
         public void Blit(Surface source, Point destination)
         {
+            Rectangle target = Rectangle.Intersect(new Rectangle(destination, source.Bitmap.Size),
+                new Rectangle(Point.Empty, Bitmap.Size));
+            if (target.IsEmpty) return;
+            Rectangle from = new Rectangle(target.X - destination.X, target.Y - destination.Y, target.Width, target.Height);
             lock (source.Bitmap)
-                Paint(g => g.DrawImage(source.Bitmap, new Rectangle(destination, source.Bitmap.Size)));
+                Paint(g => g.DrawImage(source.Bitmap, target, from, GraphicsUnit.Pixel));
+        }
+
+        /// <summary>
+        /// Draws the sprites, the lowest Z first.
+        /// </summary>
+        public void Blit(SpriteCollection sprites)
+        {
+            foreach (Sprite sprite in sprites.OrderBy(sprite => sprite.Z))
+                Blit(sprite, new Point(sprite.X, sprite.Y));
+        }
+
+        public Surface CreateStretchedSurface(Size size)
+        {
+            Surface stretched = new Surface(new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb));
+            lock (Bitmap)
+                stretched.Paint(g => g.DrawImage(Bitmap, new Rectangle(Point.Empty, size)));
+            return stretched;
         }
 
         public void Blit(Sprite sprite, Point destination)
@@ -87,6 +113,9 @@ namespace SdlDotNet.Graphics
             Draw(primitive, color, false, false);
         }
 
+        /// <summary>
+        /// A textured polygon is filled with its texture and outlined in the colour.
+        /// </summary>
         public void Draw(IPrimitive primitive, Color color, bool antiAlias, bool fill)
         {
             Paint(g =>
@@ -95,7 +124,17 @@ namespace SdlDotNet.Graphics
                 using (Pen pen = new Pen(color))
                 using (Brush brush = new SolidBrush(color))
                 {
-                    if (primitive is Line)
+                    if (primitive is TexturedPolygon && fill)
+                    {
+                        TexturedPolygon polygon = (TexturedPolygon)primitive;
+                        using (TextureBrush texture = new TextureBrush(polygon.Texture.Bitmap))
+                        {
+                            texture.TranslateTransform(polygon.Offset.X, polygon.Offset.Y);
+                            g.FillPolygon(texture, polygon.ToArray());
+                        }
+                        g.DrawPolygon(pen, polygon.ToArray());
+                    }
+                    else if (primitive is Line)
                     {
                         Line line = (Line)primitive;
                         g.DrawLine(pen, line.Point1, line.Point2);
@@ -142,9 +181,24 @@ namespace SdlDotNet.Graphics
 
         public static Surface SetVideoMode(int width, int height)
         {
+            return SetVideoMode(width, height, false, false, false);
+        }
+
+        /// <summary>
+        /// Opens the window, or sets the one already open to the new mode. OpenGL is not used.
+        /// </summary>
+        public static Surface SetVideoMode(int width, int height, bool resizable, bool openGL, bool fullScreen)
+        {
             Screen = new Surface(width, height);
             if (Window == null) Window = new VideoWindow();
-            Window.ClientSize = new Size(width, height);
+            Window.FormBorderStyle = resizable ? FormBorderStyle.Sizable : FormBorderStyle.FixedSingle;
+            if (fullScreen)
+            {
+                Window.FormBorderStyle = FormBorderStyle.None;
+                Window.WindowState = FormWindowState.Maximized;
+            }
+            else if (Window.ClientSize != new Size(width, height))
+                Window.ClientSize = new Size(width, height);
             Window.Show();
             return Screen;
         }
@@ -161,8 +215,6 @@ namespace SdlDotNet.Graphics
         {
             Text = AppDomain.CurrentDomain.FriendlyName;
             DoubleBuffered = true;
-            FormBorderStyle = FormBorderStyle.FixedSingle;
-            MaximizeBox = false;
         }
 
         internal void Show(Surface screen)
@@ -197,7 +249,25 @@ namespace SdlDotNet.Graphics
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            Input.Mouse.Position = e.Location;
+            Input.Mouse.MousePosition = e.Location;
+            Core.Events.CallMouseMotion();
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            Core.Events.CallMouseButton(e.Button, true);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            Core.Events.CallMouseButton(e.Button, false);
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            if (Video.Screen != null && ClientSize != new Size(Video.Screen.Width, Video.Screen.Height))
+                Core.Events.CallVideoResize(ClientSize);
         }
     }
 }

@@ -22,6 +22,22 @@ namespace SdlDotNet.Input
         public Key Key;
     }
 
+    public enum MouseButton
+    {
+        None,
+        PrimaryButton,
+    }
+
+    public class MouseButtonEventArgs : EventArgs
+    {
+        public MouseButton Button;
+        public bool ButtonPressed;
+    }
+
+    public class MouseMotionEventArgs : EventArgs
+    {
+    }
+
     public static class Keyboard
     {
         internal static bool[] Pressed = new bool[256];
@@ -34,7 +50,7 @@ namespace SdlDotNet.Input
 
     public static class Mouse
     {
-        internal static Point Position;
+        public static Point MousePosition { get; internal set; }
         private static Point lastRead;
 
         /// <summary>
@@ -44,8 +60,8 @@ namespace SdlDotNet.Input
         {
             get
             {
-                Point change = new Point(Position.X - lastRead.X, Position.Y - lastRead.Y);
-                lastRead = Position;
+                Point change = new Point(MousePosition.X - lastRead.X, MousePosition.Y - lastRead.Y);
+                lastRead = MousePosition;
                 return change;
             }
         }

@@ -3,12 +3,15 @@
 using System.Collections;
 using System.Drawing;
 
-namespace SdlDotNet.Graphics.Primitives
+namespace SdlDotNet.Graphics
 {
     public interface IPrimitive
     {
     }
+}
 
+namespace SdlDotNet.Graphics.Primitives
+{
     public struct Line : IPrimitive
     {
         public Point Point1;
@@ -33,6 +36,22 @@ namespace SdlDotNet.Graphics.Primitives
         internal Point[] ToArray()
         {
             return (Point[])Points.ToArray(typeof(Point));
+        }
+    }
+
+    /// <summary>
+    /// A polygon filled with a texture tiled from the offset.
+    /// </summary>
+    public class TexturedPolygon : Polygon
+    {
+        internal Surface Texture;
+        internal Point Offset;
+
+        public TexturedPolygon(Surface texture, ArrayList points, Point offset)
+            : base(points)
+        {
+            Texture = texture;
+            Offset = offset;
         }
     }
 }
