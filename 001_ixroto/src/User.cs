@@ -9,6 +9,8 @@ namespace ixroto
         public string appName;
         public string hostName;
         public int port;
+        public string ip;
+        public string user;
         public User()
         {
         }

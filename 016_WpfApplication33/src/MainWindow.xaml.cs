@@ -32,7 +32,7 @@ namespace WpfApplication33
         private void Window1_Loaded(object sender, RoutedEventArgs e)
         {
             // Nickname is "test" plus 0 to 99, so two clients can draw the same name.
-            ircConnection = new IrcConnection("192.168.1.34",6667,"test"+new Random().Next(100),"#test");
+            ircConnection = new IrcConnection(Properties.Settings.Default.IrcIpAddress,6667,"test"+new Random().Next(100),"#test");
             ircConnection.onReceive += new Action<string>(ircConnection_onMessageReceived);
             ircConnection.onMessage += new Action<User,string>(ircConnection_onMessage);
             ircConnection.onUserJoin += new Action<User>(ircConnection_onUserJoin);
