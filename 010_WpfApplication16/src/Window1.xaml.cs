@@ -26,7 +26,7 @@ namespace WpfApplication16 {
         }
         private void connect() {
 
-            var local_host = "203.0.113.10";
+            var local_host = Properties.Settings.Default.IrcIpAddress;
             // The upper bound is exclusive, so the port falls in 11000..11999.
             var local_port = new Random().Next(11000, 12000);
 
