@@ -6,7 +6,7 @@ namespace LevelEditor3
 	/// <summary>
 	/// Application class with no members of its own.
 	/// </summary>
-	public class App :Application
+	public partial class App :Application
 	{
 	}
 }

@@ -189,9 +189,9 @@ namespace LevelEditor3
         {
             var _Polygons = new List<SPolygon>();
 
-            // The cast to CustomStroke fails for strokes of another type, such as freehand ink
-            // drawn in ink mode.
-            foreach (CustomStroke _Stroke in _InkCanvas.Strokes)
+            // Freehand ink drawn in ink mode is a plain stroke: it is saved as a polygon with no
+            // image path.
+            foreach (Stroke _Stroke in _InkCanvas.Strokes)
             {
                 List<SPoint> _Points = new List<SPoint>();
                 foreach (var _StylusPoint in _Stroke.StylusPoints)
@@ -205,7 +205,7 @@ namespace LevelEditor3
                 }
                 var _Polygon = new SPolygon();
                 _Polygon.SPoints = _Points;
-                _Polygon._path = _Stroke._ImagePath;
+                _Polygon._path = _Stroke is CustomStroke ? ((CustomStroke)_Stroke)._ImagePath : null;
                 _Polygons.Add(_Polygon);
             }
             return _Polygons;
