@@ -48,7 +48,7 @@ namespace SpaceGame
 
                 if (_PointFColl != null)
                 {
-                    float _Dist = Physics.Distance(_LastCheckPoint.Value, _position);
+                    float _Dist = ixroto.drawing.Physics.Distance(_LastCheckPoint.Value, _position);
                     // With sight lost, the turret forgets the point once it lies within 100 units,
                     // which ends the tracking.
                     if (_Dist < 100)

@@ -20,6 +20,14 @@ namespace SpaceGame
         public abstract GunState ShootingState { get; set; }
 
         public abstract void Update(System.Diagnostics.Stopwatch timer);
+
+        /// <summary>
+        /// Another gun of this kind picked up: its partons are added to these.
+        /// </summary>
+        public void addProps(GunProperties props)
+        {
+            properties.Partons += props.Partons;
+        }
     }
 
     public class UziGun : Gun

@@ -7,11 +7,7 @@ using System.Xml.Serialization;
 using System.Windows;
 
 
-using SdlDotNet.Core;
 
-using SdlDotNet.Audio;
-using SdlDotNet.Sprites;
-using SdlDotNet.Input;
 
 using SWCharacter = System.Windows.Controls.Viewbox;
 
@@ -20,6 +16,7 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 
 using SpaceGame;
+using LevelEditor;
 
 namespace SpaceGame
 {
@@ -35,7 +32,7 @@ namespace SpaceGame
         {
             // One serializer is shared by all instances.
             if (xmlserializer == null)
-                xmlserializer = new XmlSerializer(typeof(MapContainer), new Type[] { typeof(SImage), typeof(SPoint), typeof(SPolygon), typeof(SPosition) });
+                xmlserializer = new XmlSerializer(typeof(MapContainer), new Type[] { typeof(ImageParams) });
         }
 
         public MapContainer OpenFile()

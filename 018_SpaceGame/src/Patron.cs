@@ -13,7 +13,7 @@ namespace SpaceGame
     /// A shot that moves 20 units per tick along its direction. It removes itself after 2 seconds
     /// or on crossing a map line.
     /// </summary>
-    public class Patron : ixroto.ColObject, GameObject
+    public class Patron : ColObject, GameObject
     {
         Ellipse elipse;
         int speed = 20;
@@ -36,7 +36,7 @@ namespace SpaceGame
 
             elipse = createElipe();
             // Adds itself to gameObjects, so its creator need not keep a reference.
-            gameObjects.Add(this);
+            GameEngine.gameObjects.Add(this);
 
             panel.Children.Add(elipse);
             // Sets oldPossition and takes one step, so the first collision check has a segment to
@@ -84,7 +84,7 @@ namespace SpaceGame
             // a hit.
             timer.Stop();
             panel.Children.Remove(elipse);
-            gameObjects.Remove(this);
+            GameEngine.gameObjects.Remove(this);
         }
 
     }

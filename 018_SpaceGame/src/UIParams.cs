@@ -1,4 +1,4 @@
-namespace SpaceGame
+namespace LevelEditor
 {
 	/// <summary>
 	/// Abstract, so only subclasses such as ImageParams are created.
