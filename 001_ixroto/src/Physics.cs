@@ -21,9 +21,7 @@ namespace ixroto
         /// </summary>
         public static Point Reflect(Point speed, LineGeometry wall)
         {
-            PointF normal = drawing.Physics.Rotate(drawing.Physics.Sub(ToPointF(wall.StartPoint), ToPointF(wall.EndPoint)), 90.0f);
-            normal = drawing.Physics.Mul(normal, 1 / drawing.Physics.Distance(normal));
-            PointF reflected = drawing.Physics.Reflect(ToPointF(speed), normal);
+            PointF reflected = drawing.Physics.Reflect(ToPointF(speed), ToPointF(wall.StartPoint), ToPointF(wall.EndPoint));
             return new Point(reflected.X, reflected.Y);
         }
 

@@ -21,7 +21,14 @@ namespace ixroto.drawing {
 		}
 
 		public static PointF Reflect(PointF speed, Line wall) {
-			PointF v2 = new PointF(wall.Point1.X - wall.Point2.X, wall.Point1.Y - wall.Point2.Y);
+			return Reflect(speed, new PointF(wall.Point1.X, wall.Point1.Y), new PointF(wall.Point2.X, wall.Point2.Y));
+		}
+
+		/// <summary>
+		/// The speed reflected off the line through the wall's two points.
+		/// </summary>
+		public static PointF Reflect(PointF speed, PointF wall1, PointF wall2) {
+			PointF v2 = new PointF(wall1.X - wall2.X, wall1.Y - wall2.Y);
 
 			// Turning the wall direction by 90 degrees gives its normal; the sign of the normal
 			// does not change the reflection.
