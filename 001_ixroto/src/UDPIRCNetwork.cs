@@ -29,6 +29,8 @@ namespace ixroto
         private int localPort;
         private string appName;
         private Dictionary<string, UDPNode> nodes = new Dictionary<string, UDPNode>();
+        // Each node's host, resolved once when it joins.
+        private Dictionary<UDPNode, IPAddress[]> addresses = new Dictionary<UDPNode, IPAddress[]>();
         private bool disposed;
 
         public UDPIRCNetwork(string ircHost, int ircPort, int localPort, string channel, string appName, string nick)
@@ -107,6 +109,7 @@ namespace ixroto
                 IrcUser peer = new IrcUser { name = user.name, hostName = user.hostName, port = port, clientId = user.user, appName = appName };
                 node = new UDPNode(udpClient, peer, user.hostName + ":" + port);
                 nodes[user.name] = node;
+                addresses[node] = Dns.GetHostAddresses(user.hostName);
             }
             DLog.Write(new StackFrame(0, true), "udp node joined", node);
             if (onUdpUserJoin != null) onUdpUserJoin(node);
@@ -119,6 +122,7 @@ namespace ixroto
             {
                 if (!nodes.TryGetValue(user.name, out node)) return;
                 nodes.Remove(user.name);
+                addresses.Remove(node);
             }
             DLog.Write(new StackFrame(0, true), "udp node left", node);
             node.CallUdpLeave();
@@ -146,8 +150,9 @@ namespace ixroto
                 {
                     continue;
                 }
-                UDPNode node = Nodes().FirstOrDefault(n => n.port == remote.Port
-                    && Dns.GetHostAddresses(n.hostName).Contains(remote.Address));
+                UDPNode node;
+                lock (nodes)
+                    node = addresses.FirstOrDefault(a => a.Key.port == remote.Port && a.Value.Contains(remote.Address)).Key;
                 if (node == null) continue;
                 node.CallUdpReceive(buffer);
                 if (onUdpReceived != null) onUdpReceived(node, buffer);

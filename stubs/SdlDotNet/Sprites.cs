@@ -66,12 +66,8 @@ namespace SdlDotNet.Graphics.Sprites
                 using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(measure))
                 {
                     Size size = Size.Ceiling(g.MeasureString(Text, font.DrawingFont));
-                    Surface surface = new Surface(Math.Max(size.Width, 1), Math.Max(size.Height, 1));
-                    surface.Paint(s =>
-                    {
-                        s.Clear(Color.Transparent);
-                        s.DrawString(Text, font.DrawingFont, Brushes.White, 0, 0);
-                    });
+                    Surface surface = new Surface(new Bitmap(Math.Max(size.Width, 1), Math.Max(size.Height, 1)));
+                    surface.Paint(s => s.DrawString(Text, font.DrawingFont, Brushes.White, 0, 0));
                     return surface;
                 }
             }
@@ -200,8 +196,7 @@ namespace SdlDotNet.Graphics
             for (int y = 0; y + frameSize.Height <= sheet.Height; y += frameSize.Height)
                 for (int x = 0; x + frameSize.Width <= sheet.Width; x += frameSize.Width)
                 {
-                    Surface frame = new Surface(frameSize.Width, frameSize.Height);
-                    frame.Paint(g => g.Clear(Color.Transparent));
+                    Surface frame = new Surface(new Bitmap(frameSize.Width, frameSize.Height));
                     frame.Blit(sheet, new Point(-x, -y));
                     Surfaces.Add(frame);
                 }
