@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ixroto;
 using Xunit;
 
@@ -32,6 +33,36 @@ namespace Tests
             bob.disconnect();
             Assert.Equal("bob", aliceLoses.Next().name);
             alice.disconnect();
+        }
+    }
+
+    public class IrcServerLossTests
+    {
+        [Fact]
+        public void SixWindowsOnThisMachineJoinAndCloseQuietlyAfterTheServerGoes()
+        {
+            var server = new IrcServer();
+            var joined = new Seen<bool>();
+            var lost = new Seen<bool>();
+            var connections = new List<IrcConnection>();
+            try
+            {
+                for (int i = 0; i < 6; i++)
+                {
+                    var connection = new IrcConnection("127.0.0.1", 6667, "window" + i, "#test1");
+                    connection.onJoined += () => joined.Add(true);
+                    connection.onDisconnect += () => lost.Add(true);
+                    connections.Add(connection);
+                }
+                for (int i = 0; i < 6; i++) joined.Next();
+            }
+            finally
+            {
+                server.Dispose();
+            }
+            for (int i = 0; i < 6; i++) lost.Next();
+            // As a window's Closing handler does after the link is lost.
+            foreach (IrcConnection connection in connections) connection.disconnect();
         }
     }
 }

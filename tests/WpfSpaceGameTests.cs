@@ -33,6 +33,11 @@ namespace Tests
             Assert.Equal(5, ((IList)lines[0]).Count);
             Assert.Empty((IList)type.GetField("Items").GetValue(map));
 
+            // The ship is placed at (100, 100) with its last position still (0, 0): that first move meets no wall.
+            foreach (IList line in lines)
+                for (int i = 1; i < line.Count; i++)
+                    Assert.Null(ixroto.Physics.LineCollision(new Point(100, 100), new Point(0, 0), (Point)line[i], (Point)line[i - 1]));
+
             string written = Write(serializer, map);
             Assert.Equal(written, Write(serializer, serializer.Deserialize(new StringReader(written))));
         }

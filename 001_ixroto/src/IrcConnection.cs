@@ -59,6 +59,7 @@ namespace ixroto
 
         /// <summary>
         /// Leaves the server; onDisconnect follows when the server closes the link.
+        /// A link that is already gone ends quietly.
         /// </summary>
         public void disconnect()
         {
@@ -67,6 +68,9 @@ namespace ixroto
                 Write("QUIT :" + nick);
             }
             catch (IOException)
+            {
+            }
+            catch (ObjectDisposedException)
             {
             }
         }
