@@ -1,4 +1,5 @@
 using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace Tests
@@ -9,20 +10,29 @@ namespace Tests
         public void PrintsWhatAClientSendsToPort80()
         {
             var program = Parts.Start("009_ConsoleApplication1", "ConsoleApplication1.exe");
+            var output = new StringBuilder();
+            // 009 never ends by itself: its output is read until it is as long as expected, it ends, or 10 s pass.
+            var reading = new Thread(() =>
+            {
+                int c;
+                while (output.Length < ",hello".Length && (c = program.StandardOutput.Read()) != -1)
+                    output.Append((char)c);
+            });
             try
             {
                 using (var client = Parts.Connect(80))
                 {
                     client.GetStream().Write(Encoding.ASCII.GetBytes("hello"), 0, 5);
-                    var output = new StringBuilder();
-                    while (output.ToString() != ",hello")
-                        output.Append((char)program.StandardOutput.Read());
+                    reading.Start();
+                    reading.Join(10000);
                 }
             }
             finally
             {
                 Parts.Stop(program);
             }
+            reading.Join();
+            Assert.Equal(",hello", output.ToString());
         }
 
         [Fact]

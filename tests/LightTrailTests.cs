@@ -50,7 +50,7 @@ namespace Tests
                 using (var peer = new FrameClient(5300))
                 {
                     // The peer starts a round once the host's window is open, as a player would.
-                    System.Threading.Thread.Sleep(2000);
+                    Parts.WaitForWindow("ConsoleApplication19");
                     peer.Send(45);
                     Assert.Equal(5, peer.Read()[0]);
                     peer.Send(9);

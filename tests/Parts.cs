@@ -40,6 +40,21 @@ namespace Tests
         }
 
         /// <summary>
+        /// Waits up to 10 s for a window whose title holds the name to open on the display.
+        /// </summary>
+        public static void WaitForWindow(string name)
+        {
+            var search = Process.Start(new ProcessStartInfo("timeout", "10 xdotool search --sync --name " + name)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            search.StandardOutput.ReadToEnd();
+            search.WaitForExit();
+            Assert.Equal(0, search.ExitCode);
+        }
+
+        /// <summary>
         /// Connects to a program that has just been started, waiting for it to listen.
         /// </summary>
         public static TcpClient Connect(int port)

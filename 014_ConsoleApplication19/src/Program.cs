@@ -50,7 +50,6 @@ namespace ConsoleApplication19 {
 
 		void LoadGAme() {
 			Video.Screen.Fill(Color.Black);
-			_GameState = GameState.Alive;
 			
 			_Game = new Game();
 			_Game._isClient = _isClient;
@@ -58,6 +57,8 @@ namespace ConsoleApplication19 {
 			// Only the local player's death raises this. The remote player's death arrives as a
 			// GameOver packet instead.
 			_Game._Player._onDead += new Action<Game.Player>(Player__onDead);
+			// Alive only once the game is built, since the tick and listener threads use it then.
+			_GameState = GameState.Alive;
 		}
 
 		void Player__onDead(Game.Player obj) {

@@ -194,10 +194,12 @@ namespace SdlDotNet.Graphics
             Window.FormBorderStyle = resizable ? FormBorderStyle.Sizable : FormBorderStyle.FixedSingle;
             if (fullScreen)
             {
+                // The screen shown whole, borderless at the display's top-left.
                 Window.FormBorderStyle = FormBorderStyle.None;
-                Window.WindowState = FormWindowState.Maximized;
+                Window.StartPosition = FormStartPosition.Manual;
+                Window.Location = Point.Empty;
             }
-            else if (Window.ClientSize != new Size(width, height))
+            if (Window.ClientSize != new Size(width, height))
                 Window.ClientSize = new Size(width, height);
             Window.Show();
             return Screen;
