@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using ixroto;
 using ixroto.Tcp;
 using Xunit;
 
@@ -10,7 +12,7 @@ namespace Tests
     public class TcpTests
     {
         [Fact]
-        public void ListenerReadsEachFrameTheSenderWritesAndSeesTheClose()
+        public void ListenerReadsEachFrameTheSenderAndServWriterWriteAndSeesTheClose()
         {
             var server = new TcpListener(IPAddress.Loopback, 0);
             server.Start();
@@ -25,11 +27,17 @@ namespace Tests
             sender.Send(new byte[] { 1, 2, 3 });
             sender.Send(new byte[0]);
             sender.Send(new byte[255]);
+            var writer = new ServWriter();
+            writer.Write(0x04030201);
+            writer.Write((byte)5);
+            byte[] frame = writer.ToArray();
+            sending.GetStream().Write(frame, 0, frame.Length);
             Thread.Sleep(300);
 
             List<byte[]> messages = listener.GetMessages();
-            Assert.Equal(new[] { 3, 0, 255 }, messages.ConvertAll(m => m.Length));
+            Assert.Equal(new[] { 3, 0, 255, 5 }, messages.ConvertAll(m => m.Length));
             Assert.Equal(new byte[] { 1, 2, 3 }, messages[0]);
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, messages[3]);
             Assert.Equal(messages, raised);
             Assert.Empty(listener.GetMessages());
 
@@ -37,6 +45,14 @@ namespace Tests
             Assert.True(reading.Join(5000));
             Assert.False(listener._Connected);
             server.Stop();
+        }
+
+        [Fact]
+        public void NetLogWriteNamesAFrameWithoutSymbols()
+        {
+            var peer = new IPEndPoint(IPAddress.Loopback, 5300);
+            string line = Net.NetLogWrite(new byte[] { 7 }, true, peer, new IPEndPoint(IPAddress.Loopback, 4000), new StackFrame());
+            Assert.EndsWith("127.0.0.1:4000 <= 127.0.0.1:5300 msg:7,", line);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace ixroto
             var ex = exc.ExceptionObject as Exception;
 
             var trace = new StackTrace(ex, true);
-            var frame = trace.GetFrame(1);
+            var frame = trace.GetFrame(0);
 
             Write(frame, ex.Message);
         }
@@ -62,10 +62,12 @@ namespace ixroto
         }
 
         /// <summary>
-        /// Both setupDebug and setupTrace call this, and each call adds another handler.
+        /// Both setupDebug and setupTrace call this; the handler is taken off first, so it is added
+        /// once.
         /// </summary>
         private static void SetupE()
         {
+            AppDomain.CurrentDomain.UnhandledException -= new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
         }
 

@@ -50,7 +50,7 @@ namespace ixroto {
 				try {
 					MemoryStream ms = new MemoryStream(File.ReadAllBytes(path));
 					return ms;
-				} catch (IOException ex) {
+				} catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException) {
 					string err = string.Format("Cannot load file '{0}'.\n{1}", path, ex.Message);
 					System.Windows.Forms.MessageBox.Show(err, "Cannot load file",
 						System.Windows.Forms.MessageBoxButtons.OK,
@@ -85,7 +85,7 @@ namespace ixroto {
 				try {
 					File.WriteAllBytes(path, buffer);
 					return true;
-				} catch (IOException ex) {
+				} catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException) {
 					string err = string.Format("Cannot save file '{0}'.\n{1}", path, ex.Message);
 					System.Windows.Forms.MessageBox.Show(err, "Cannot save file",
 						System.Windows.Forms.MessageBoxButtons.OK,

@@ -16,7 +16,7 @@ namespace ixroto
         {
             Exception exception = exc.ExceptionObject as Exception;
             StackTrace stackTrace = new StackTrace(exception, true);
-            StackFrame frame = stackTrace.GetFrame(1);
+            StackFrame frame = stackTrace.GetFrame(0);
             Write(frame, exception.Message);
         }
 
@@ -48,6 +48,9 @@ namespace ixroto
         }
         private static void SetupE()
         {
+            // setup runs both setupDebug and setupTrace: the handler is taken off first, so it is
+            // added once.
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
         }
         public static void setupTrace(string path)

@@ -7,7 +7,8 @@ namespace ixroto {
 		public static string NetLogWrite( byte[] buffer, bool isReading, System.Net.IPEndPoint remoteEndPoint,
 			System.Net.IPEndPoint localEndPoint, StackFrame stackFrame ) {
 			string bufferStr = Arrays.convertToString( buffer );
-			string fileName = stackFrame.GetFileName();
+			// A frame without debug symbols has no file name: it is written empty.
+			string fileName = stackFrame.GetFileName() ?? "";
 			// Keeps only the text after the last backslash. With no backslash, LastIndexOf returns
 			// -1 and the whole name is kept.
 			fileName = fileName.Substring( fileName.LastIndexOf( "\\" ) + 1 );

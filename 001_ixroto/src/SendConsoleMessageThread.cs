@@ -35,6 +35,8 @@ namespace ixroto
             while(tcpServerConnection.Connected)
             {
                 message = Console.ReadLine();
+                // The console's input has ended.
+                if (message == null) break;
                 try{
                     writer.WriteLine(message);
                 }catch(IOException){

@@ -20,8 +20,9 @@ namespace ixroto
 		public byte[] ToArray()
 		{
 			this.Seek(0, SeekOrigin.Begin);
-			// Length - 1 leaves out the one byte reserved at the front by the constructor.
-			this.Write(this.Length - 1);
+			// The byte reserved at the front by the constructor takes the payload's length, Length - 1,
+			// as the one-byte length that the Tcp Listener reads.
+			this.Write((byte)(this.Length - 1));
 			return (this.BaseStream as MemoryStream).ToArray();
 		}
 	}

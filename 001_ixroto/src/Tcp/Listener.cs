@@ -45,8 +45,10 @@ namespace ixroto.Tcp
                               // A message is a one-byte length followed by that many bytes; a zero
                               // length queues an empty array.
                               byte _Length = _Reader.ReadByte();
-                              // At end of stream this can return fewer bytes than the length says.
                               byte[] _buffer = _Reader.ReadBytes(_Length);
+                              // At end of stream this returns fewer bytes than the length says: that
+                              // message is cut short, and is not queued.
+                              if (_buffer.Length < _Length) throw new EndOfStreamException();
                               lock ("Get")
                               {
                                     _Messages.Add(_buffer);
