@@ -19,8 +19,7 @@ namespace WpfApplication18
 
     public List<char> splitParams = new List<char>();
     /// <summary>
-    /// Indexed by column number, so a line split into more than 100 columns overflows this array
-    /// when an ignore is added for a column past 99.
+    /// Indexed by column number. Columns past its end have no rules; adding one grows the array.
     /// </summary>
     public List<string>[] ignoreRows = new List<string>[100];
     /// <summary>
@@ -56,7 +55,7 @@ namespace WpfApplication18
           // position. For example, "a,,b" split on ',' puts "b" in column 2.
           if (col == "")
             continue;
-          if (ignoreRows[c] != null)
+          if (c < ignoreRows.Length && ignoreRows[c] != null)
           {
             foreach (string ignore in ignoreRows[c])
             {

@@ -36,10 +36,18 @@ namespace WpfApplication18
       DateTime fileLastWriteTime = File.GetLastWriteTime(path);
           // The default DateTime check skips the first tick, which only records the time. A change
           // seen later reloads the file and rebuilds the table without saving settings.
+          // A file that is missing, locked or being written is read again on a later tick.
           if (fileLastWriteTime != lastWriteTime
             && lastWriteTime != new DateTime())
           {
-            matrixTable.datasource = File.ReadAllLines(path);            
+            try
+            {
+              matrixTable.datasource = File.ReadAllLines(path);
+            }
+            catch (IOException)
+            {
+              return;
+            }
             scrollViewer.Content = UpdateTable(false);
           }
       lastWriteTime = fileLastWriteTime;
@@ -246,6 +254,8 @@ class ignoreButtonText
       ignore = selectedText };
       removeIgnore.Click += new RoutedEventHandler(removeIgnore_Click);
       menu.Children.Add(removeIgnore);
+      if (selectedColumn >= matrixTable.ignoreRows.Length)
+        Array.Resize(ref matrixTable.ignoreRows, selectedColumn + 1);
       if (matrixTable.ignoreRows[selectedColumn] == null)
         matrixTable.ignoreRows[selectedColumn] = new List<string>();
       matrixTable.ignoreRows[selectedColumn].Add(selectedText);

@@ -59,8 +59,8 @@ namespace WpfApplication18
 
         public List<char> splitParams = new List<char>();
         /// <summary>
-        /// One rule list per column index, filled lazily. Column indexes used by cells and menus
-        /// must stay below 1000.
+        /// One rule list per column index, filled lazily. Columns past its end have no rules;
+        /// adding one grows the array.
         /// </summary>
         public List<ignoreRowsItem>[] ignoreRows = new List<ignoreRowsItem>[1000];
       
@@ -110,7 +110,7 @@ namespace WpfApplication18
                         
                         textbox.Text = currText;
 
-                        if (ignoreRows[j] != null)
+                        if (j < ignoreRows.Length && ignoreRows[j] != null)
                         {
                             foreach (var str in ignoreRows[j])
                             {
@@ -282,7 +282,15 @@ namespace WpfApplication18
                 if (scrollViewer.ContentVerticalOffset == scrollViewer.ScrollableHeight)
                     scrollViewer.ScrollToEnd();
 
-                matrixTable.datasource = File.ReadAllLines(path);
+                // A file that is missing, locked or being written is read again on a later tick.
+                try
+                {
+                    matrixTable.datasource = File.ReadAllLines(path);
+                }
+                catch (System.IO.IOException)
+                {
+                    return;
+                }
                 scrollViewer.Content = UpdateTable(false);
             }
             lastWriteTime = currWriteTime;
@@ -521,6 +529,7 @@ namespace WpfApplication18
             removeIgnoreButton.Click += new RoutedEventHandler(removeIgnore_Click);
             menu.Children.Add(removeIgnoreButton);
            
+            if (selectedColumn >= matrixTable.ignoreRows.Length) Array.Resize(ref matrixTable.ignoreRows, selectedColumn + 1);
             if (matrixTable.ignoreRows[selectedColumn] == null) matrixTable.ignoreRows[selectedColumn] = new List<ignoreRowsItem>();
             matrixTable.ignoreRows[selectedColumn].Add(irowsItem);
   
