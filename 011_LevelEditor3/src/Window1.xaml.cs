@@ -53,10 +53,14 @@ namespace LevelEditor3
             _InkCanvas.MouseDown += new MouseButtonEventHandler(InkCanvas_MouseDown);
             _InkCanvas.MouseMove += new MouseEventHandler(_InkCanvas_MouseMove);
             // An empty or missing saved path skips loading, so OpenFile's throw on an empty path
-            // is never reached at startup.
+            // is never reached at startup. A saved map that was moved or deleted is not opened.
             if(Properties.Settings.Default.FilePath != null && Properties.Settings.Default.FilePath.Length>0)
             {
-                OpenFile(LevelEditor3.Properties.Settings.Default.FilePath);
+                try
+                {
+                    OpenFile(LevelEditor3.Properties.Settings.Default.FilePath);
+                }
+                catch (IOException) { }
             }
             _InkCanvas.Focus();
         }
@@ -171,6 +175,11 @@ namespace LevelEditor3
         {
             var _Polygons = SavePolygons();
             _MapContainer.SPolygons = _Polygons;
+            // Start markers are written from the canvas as they stand; bots keep the opened map's.
+            _MapContainer.SPositions = new List<SPosition>();
+            foreach (UIElement _Child in _InkCanvas.Children)
+                if (_Child.GetType() == typeof(StartLocation))
+                    _MapContainer.SPositions.Add(new SPosition { _x = (int)InkCanvas.GetLeft(_Child), _y = (int)InkCanvas.GetTop(_Child) });
             var _MemoryStream = new MemoryStream();
             Map._xmlserializer.Serialize(_MemoryStream, _MapContainer);
 
@@ -220,8 +229,7 @@ namespace LevelEditor3
             OpenFile(LevelEditor3.Properties.Settings.Default.FilePath);
         }
         /// <summary>
-        /// Replaces the container and all strokes. Markers already on the canvas are not removed,
-        /// so opening twice stacks them.
+        /// Replaces the container, all strokes and all markers.
         /// </summary>
         void OpenFile(string _FilePath)
         {
@@ -231,6 +239,7 @@ namespace LevelEditor3
             var _MemoryStream = new MemoryStream(_Array);
             _MapContainer = (MapContainer)Map._xmlserializer.Deserialize(XmlReader.Create(_MemoryStream));
             _InkCanvas.Strokes.Clear();
+            _InkCanvas.Children.Clear();
             foreach (var _Polygon in _MapContainer.SPolygons)
             {
                 var _StylusPointCollection = new StylusPointCollection();
@@ -243,8 +252,8 @@ namespace LevelEditor3
                 _CustomStroke._ImagePath = _Polygon._path;
                 _InkCanvas.Strokes.Add(_CustomStroke);
             }
-            // Saved start positions and bots are only shown; SavePolygons rebuilds polygons alone,
-            // so markers added by clicking are not written back.
+            // Saved start positions and bots are shown as markers; SaveFile writes the start
+            // markers back, clicked ones included.
             foreach (var _StartLocation in _MapContainer.SPositions)
             {
                 var _StartLocationUI = new StartLocation(_StartLocation._x, _StartLocation._y);
