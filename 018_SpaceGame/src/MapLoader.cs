@@ -78,8 +78,9 @@ namespace SpaceGame
 
          fs = new FileStream(path, FileMode.Open, FileAccess.Read);
          // fileName is set only after the FileStream opens, so a path that fails to open leaves
-         // the previous fileName in place for SaveFile.
-         fileName = path;
+         // the previous fileName in place for SaveFile. It is kept whole, so it still resolves
+         // once the working directory has moved to the map's folder.
+         fileName = Path.GetFullPath(path);
             using (fs)
             {
                 return OpenFile(fs);
