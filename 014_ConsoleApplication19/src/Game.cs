@@ -122,8 +122,8 @@ namespace ConsoleApplication19 {
 					// pixels are not hit.
 					var _FrontPoint = TranslatePoint(new PointF(12, 0), _Matrix);
 
-					if(_FrontPoint.X > Video.Screen.Width || _FrontPoint.X < 0  ||
-                        _FrontPoint.Y < 0 || _FrontPoint.Y > Video.Screen.Height) {
+					if(_FrontPoint.X >= Video.Screen.Width || _FrontPoint.X < 0  ||
+                        _FrontPoint.Y < 0 || _FrontPoint.Y >= Video.Screen.Height) {
                         //GameOver!
                         if (_onDead != null) _onDead(this);
                         return;
@@ -160,8 +160,8 @@ namespace ConsoleApplication19 {
 		void CreateRemotePlayer() {
 
 			// Client and host start 100 px apart vertically. The client points at 90 degrees, and
-			// the host points at 0.
-			if (_isClient) {
+			// the host points at 0. The remote player is the other side.
+			if (!_isClient) {
 				_RemotePlayer = new Player.RemotePlayer {
 					_x = 100,
 					_y = 200,

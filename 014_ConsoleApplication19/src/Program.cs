@@ -48,17 +48,23 @@ namespace ConsoleApplication19 {
 
 	
 
+		/// <summary>
+		/// Runs on the tick thread or, for the peer's Alive packet, on the listener thread: the lock
+		/// keeps a tick from seeing the game half built.
+		/// </summary>
 		void LoadGAme() {
-			Video.Screen.Fill(Color.Black);
-			
-			_Game = new Game();
-			_Game._isClient = _isClient;
-			_Game.Load();
-			// Only the local player's death raises this. The remote player's death arrives as a
-			// GameOver packet instead.
-			_Game._Player._onDead += new Action<Game.Player>(Player__onDead);
-			// Alive only once the game is built, since the tick and listener threads use it then.
-			_GameState = GameState.Alive;
+			lock (this) {
+				Video.Screen.Fill(Color.Black);
+
+				_Game = new Game();
+				_Game._isClient = _isClient;
+				_Game.Load();
+				// Only the local player's death raises this. The remote player's death arrives as a
+				// GameOver packet instead.
+				_Game._Player._onDead += new Action<Game.Player>(Player__onDead);
+				// Alive only once the game is built, since the tick and listener threads use it then.
+				_GameState = GameState.Alive;
+			}
 		}
 
 		void Player__onDead(Game.Player obj) {
@@ -94,6 +100,8 @@ namespace ConsoleApplication19 {
 			_Listener._onReceive += new Listener.OnReceive(Listener__onReceive);
 			_Listener.onRemoteSocketClosedConnection += new Action<Listener>(Listener_onRemoteSocketClosedConnection);
 			var _ListenerThread = new Thread(_Listener.start);
+			// Background, so closing the window ends the process.
+			_ListenerThread.IsBackground = true;
 			_ListenerThread.Start();
 
 			_Sender = new Sender {
@@ -154,26 +162,28 @@ namespace ConsoleApplication19 {
 		/// until LoadGAme fills it black.
 		/// </summary>
 		private void Events_Tick(object sender, TickEventArgs e) {
-			if (_Connected) {
-				if (_GameState == GameState.Alive) {
-					_Game.Update(sender, e);
-					SendMessage(e);
-				}
-				else if (_GameState == GameState.GameOver) {
-					_TextSprite.Text = "Game Over!";
-					Video.Screen.Blit(_TextSprite, new Point(200, 100));
-					// Space restarts the round here and, through the Alive packet, on the peer.
-					if (Keyboard.IsKeyPressed(Key.Space)) {
-						_Sender.Send(new byte[] { (byte)PacketType.Alive });
-						LoadGAme();
+			lock (this) {
+				if (_Connected) {
+					if (_GameState == GameState.Alive) {
+						_Game.Update(sender, e);
+						SendMessage(e);
+					}
+					else if (_GameState == GameState.GameOver) {
+						_TextSprite.Text = "Game Over!";
+						Video.Screen.Blit(_TextSprite, new Point(200, 100));
+						// Space restarts the round here and, through the Alive packet, on the peer.
+						if (Keyboard.IsKeyPressed(Key.Space)) {
+							_Sender.Send(new byte[] { (byte)PacketType.Alive });
+							LoadGAme();
+						}
 					}
 				}
+				else {
+					_TextSprite.Text = "Remote player disconnected!";
+					Video.Screen.Blit(_TextSprite, new Point(100, 100));
+				}
+				Video.Screen.Update();
 			}
-			else {
-				_TextSprite.Text = "Remote player disconnected!";
-				Video.Screen.Blit(_TextSprite, new Point(100, 100));
-			}
-			Video.Screen.Update();
 		}
 
 		float _SendSecondsElapsed = 0;
@@ -220,7 +230,8 @@ namespace ConsoleApplication19 {
 
 			/// <summary>
 			/// Each message is framed as one length byte followed by that many payload bytes. The
-			/// loop polls every 10 ms until the socket reports it is disconnected.
+			/// loop polls every 10 ms until the socket reports it is disconnected, or the peer has
+			/// closed it: readable with nothing to read.
 			/// </summary>
 			public void start() {
 				while (_TcpClient.Connected) {
@@ -230,9 +241,14 @@ namespace ConsoleApplication19 {
 						if (_Size != 1) Debugger.Break();
 						var _Buffer = new byte[_SizeBuffer[0]];
 						var _Received = _TcpClient.Client.Receive(_Buffer, _SizeBuffer[0], SocketFlags.None);
+						// The payload can come in more than one segment: reading goes on until it is
+						// whole or the peer closes.
+						for (int _Read = 1; _Received < _Buffer.Length && _Read > 0; _Received += _Read)
+							_Read = _TcpClient.Client.Receive(_Buffer, _Received, _Buffer.Length - _Received, SocketFlags.None);
 						if (_Received != _SizeBuffer[0]) Debugger.Break();
 						if (_onReceive != null) _onReceive(_Buffer);
 					}
+					else if (_TcpClient.Client.Poll(0, SelectMode.SelectRead) && _TcpClient.Available == 0) break;
 					Thread.Sleep(10);
 				}
 				if (onRemoteSocketClosedConnection != null) onRemoteSocketClosedConnection(this);
