@@ -11,7 +11,7 @@ namespace Tests
         {
             var program = Parts.Start("009_ConsoleApplication1", "ConsoleApplication1.exe");
             var output = new StringBuilder();
-            // 009 never ends by itself: its output is read until it is as long as expected, it ends, or 10 s pass.
+            // Its output is read until it is as long as expected, it ends, or 10 s pass.
             var reading = new Thread(() =>
             {
                 int c;

@@ -67,8 +67,10 @@ System.Windows.Forms.Screen.PrimaryScreen.Bounds;
             image.DecodePixelHeight = (int)(Bounds.Height * 0.750093778);
             image.StreamSource = file;
             image.CreateOptions = System.Windows.Media.Imaging.BitmapCreateOptions.None;
-            image.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.Default;
+            // Loaded whole at EndInit, so the file can be closed then.
+            image.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
             image.EndInit();
+            file.Dispose();
             image.Freeze();
             inkCanvas.Source = image;
         }

@@ -27,6 +27,7 @@ namespace ConsoleApplication9
       _Matrix.Rotate(angle);
       PointF[] _PointFs = new PointF[]{ _p1,_p2,_p3};
       _Matrix.TransformPoints(_PointFs);
+      _Matrix.Dispose();
 
       ArrayList _Points = new ArrayList();
       foreach (PointF _PointF in _PointFs)

@@ -180,9 +180,9 @@ namespace SpaceGame
             // _MapFolderPath is already rooted, so the outer Combine with _RootDirectory returns
             // it unchanged.
             string _FilePath = Path.Combine(_RootDirectory, Path.Combine(_MapFolderPath, _MapName));
-            // The stream is not disposed, so the map file stays open after loading.
-            FileStream _FileStream = new FileStream(_FilePath, FileMode.Open, FileAccess.Read);
-            MapContainer _MapContainer=(MapContainer)Map._xmlserializer.Deserialize(_FileStream);
+            MapContainer _MapContainer;
+            using (FileStream _FileStream = new FileStream(_FilePath, FileMode.Open, FileAccess.Read))
+                _MapContainer=(MapContainer)Map._xmlserializer.Deserialize(_FileStream);
             if (_MapContainer == null) throw new UEXP();
             _Map.Load(_MapFolderPath, _MapContainer);
 

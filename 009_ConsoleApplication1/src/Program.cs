@@ -38,7 +38,11 @@ namespace ConsoleApplication1
                     Console.Write("," + Encoding.ASCII.GetString(data, 0, length));
                     Thread.Sleep(10);
                 }
+                // Readable with nothing to read: the client has closed the connection.
+                else if (client.Client.Poll(0, SelectMode.SelectRead) && client.Available == 0) break;
             }
+            client.Close();
+            listener.Stop();
         }
     }
 }

@@ -67,10 +67,10 @@ namespace WpfApplication33
 
         private void WriteMessage(string message)
         {
-            textBoxHistory.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ApplicationIdle, new Action(textBoxHistory.ScrollToEnd));
-            // Both calls are queued at the same priority and run in order, so the scroll runs
-            // before this text is appended and the view may stop one message short of the end.
+            // Both calls are queued at the same priority and run in order, so the text is appended
+            // before the scroll and the view ends on this message.
             textBoxHistory.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ApplicationIdle, new Action<string>(textBoxHistory.AppendText), message);
+            textBoxHistory.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ApplicationIdle, new Action(textBoxHistory.ScrollToEnd));
            
         }
 
