@@ -42,7 +42,7 @@ namespace ixroto {
 			UserKeyboard.DisabledAll();
 			visible = true;
 			DoubleAnimation anim = new DoubleAnimation (0, this.ActualHeight * 0.8, new Duration (TimeSpan.FromSeconds (0.3)));			
-			ellipse1.BeginAnimation(DockPanel.HeightProperty, anim);
+			dockPanel.BeginAnimation(DockPanel.HeightProperty, anim);
 			
 			textBoxSend.IsEnabled = true;
 			textBoxSend.Focus();
@@ -54,7 +54,7 @@ namespace ixroto {
 			UserKeyboard.EnableAll();
 			visible = false;
 			DoubleAnimation anim = new DoubleAnimation (this.ActualHeight * 0.8, 0, new Duration (TimeSpan.FromSeconds (0.3)));			
-			ellipse1.BeginAnimation(DockPanel.HeightProperty, anim);
+			dockPanel.BeginAnimation(DockPanel.HeightProperty, anim);
 			textBoxSend.IsEnabled = false;
 		}
 		

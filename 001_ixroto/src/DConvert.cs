@@ -10,8 +10,7 @@ namespace ixroto
             // The result is truncated, not rounded: 180 gives 127.5, which becomes 127, and 360
             // gives 255.
             double temp = 1.0 * angle / 360 * 255;
-            byte b = (byte)temp;
-            return b;
+            return (byte)temp;
         }
 
         public static int Angle(byte ba)

@@ -12,10 +12,10 @@ namespace ixroto {
 			// Keeps only the text after the last backslash. With no backslash, LastIndexOf returns
 			// -1 and the whole name is kept.
 			fileName = fileName.Substring( fileName.LastIndexOf( "\\" ) + 1 );
-			string iAppNow = AppDomain.CurrentDomain.FriendlyName;
+			string appName = AppDomain.CurrentDomain.FriendlyName;
 			int fileLineNumber = stackFrame.GetFileLineNumber();
 			return string.Format( "F:{6} {7}:{8}  {2}:{3} {5} {0}:{1} msg:{4}", remoteEndPoint.Address.ToString(),
-								remoteEndPoint.Port.ToString(), localEndPoint.Address.ToString(), localEndPoint.Port.ToString(), bufferStr, ( isReading ) ? "<=" : "=>", iAppNow, fileName, fileLineNumber );
+								remoteEndPoint.Port.ToString(), localEndPoint.Address.ToString(), localEndPoint.Port.ToString(), bufferStr, ( isReading ) ? "<=" : "=>", appName, fileName, fileLineNumber );
 		}
 	}
 }

@@ -27,12 +27,12 @@ namespace ixroto {
 		/// <summary>
 		/// Carga una imagen relativa al path del programa.
 		/// </summary>
-		/// <param name="str">Path relativo.</param>
+		/// <param name="path">Path relativo.</param>
 		/// <returns>BitmapImage.</returns>
-		public static BitmapImage LoadImage(String str) {
+		public static BitmapImage LoadImage(String path) {
 			// A relative URI is resolved against the application's base, not the working
 			// directory.
-			Uri uri = new Uri(str, UriKind.Relative);
+			Uri uri = new Uri(path, UriKind.Relative);
 			BitmapImage ret = new BitmapImage(uri);
 			// A zero width is treated as a failed load and reported as an exception.
 			if (ret.Width == 0) throw new UEXP();

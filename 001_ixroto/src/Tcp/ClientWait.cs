@@ -33,9 +33,9 @@ namespace ixroto.Tcp
             {
                   lock ("clientwait")
                   {
-                        List<TcpClient> _Client = _TcpClients;
+                        List<TcpClient> _Clients = _TcpClients;
                         _TcpClients = new List<TcpClient>();
-                        return _Client;
+                        return _Clients;
                   }
             }
       }

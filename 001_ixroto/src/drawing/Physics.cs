@@ -45,8 +45,8 @@ namespace ixroto.drawing {
 		static private PointF Normalize(PointF _Vector) {
 			// A zero-length vector gives an infinite inverse and NaN components, so a wall whose
 			// two points coincide yields NaN.
-			float _Lenght = (_Vector.X * _Vector.X) + (_Vector.Y * _Vector.Y);
-			float _Inverse = 1 / (float)Math.Sqrt(_Lenght);
+			float _LengthSquared = (_Vector.X * _Vector.X) + (_Vector.Y * _Vector.Y);
+			float _Inverse = 1 / (float)Math.Sqrt(_LengthSquared);
 			PointF _ReturnResult = new PointF(_Vector.X * _Inverse, _Vector.Y * _Inverse);
 			return _ReturnResult;
 		}
@@ -102,18 +102,18 @@ namespace ixroto.drawing {
 		}
 
 		public static float Distance(PointF value1, PointF value2) {
-			float num2 = value1.X - value2.X;
-			float num = value1.Y - value2.Y;
-			return Distance(num2, num);
+			float dx = value1.X - value2.X;
+			float dy = value1.Y - value2.Y;
+			return Distance(dx, dy);
 		}
 
 		public static float Distance(PointF _PointF) {
 			return Distance(_PointF.X, _PointF.Y);
 		}
 
-		public static float Distance(float num2, float num) {
-			float num3 = (num2 * num2) + (num * num);
-			return (float)Math.Sqrt((double)num3);
+		public static float Distance(float dx, float dy) {
+			float squared = (dx * dx) + (dy * dy);
+			return (float)Math.Sqrt(squared);
 		}
 
 		public static PointF? LineCollision(PointF p11, PointF p12, PointF p21, PointF p22, Boolean Segment) {
