@@ -12,7 +12,7 @@ namespace WpfApplication3
     {
         StackPanel _StackPanel;
         String _FolderPath;
-        Boolean _bool;
+        Boolean _Saved;
 
         public Window1()
         {
@@ -26,8 +26,7 @@ namespace WpfApplication3
             ofd.Filter = "Image files (*.png)|*.png";
             ofd.Title = "Open";
             ofd.RestoreDirectory = true;
-            var spc = Environment.GetFolderPath( Environment.SpecialFolder.Desktop );
-            ofd.InitialDirectory = spc;
+            ofd.InitialDirectory = Environment.GetFolderPath( Environment.SpecialFolder.Desktop );
             ofd.Multiselect = true;
             var ok = ofd.ShowDialog();
             // A cancelled dialog leaves the window open and empty.
@@ -46,7 +45,7 @@ namespace WpfApplication3
                     img.Source = src;
                     _StackPanel.Children.Add( img );
                 }
-                _Grid.Children.Add( _StackPanel );
+                _Canvas.Children.Add( _StackPanel );
                 // Rendering waits for Loaded, because before layout ActualWidth and ActualHeight
                 // are zero.
                 _StackPanel.Loaded += _StackPanel_Loaded;
@@ -57,17 +56,15 @@ namespace WpfApplication3
         {
             // The strip must be saved only once; a second Loaded event raises an error instead of
             // writing again.
-            if ( _bool )
+            if ( _Saved )
             {
                 throw new Exception();
             }
-            _bool = true;
+            _Saved = true;
             // The panel's actual size after layout sets the bitmap size at 96 DPI, so images are
             // captured at layout size; casting truncates fractional widths.
             var rtb = new RenderTargetBitmap( (Int32)_StackPanel.ActualWidth, (Int32)_StackPanel.ActualHeight, 96, 96, PixelFormats.Pbgra32 );
             rtb.Render( _StackPanel );
-            var img = new Image();
-            img.Source = rtb;
             var enc = new PngBitmapEncoder();
             enc.Frames.Add( BitmapFrame.Create( rtb ) );
             // An existing test.png in that folder is overwritten.
