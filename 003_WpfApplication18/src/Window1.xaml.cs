@@ -58,8 +58,8 @@ namespace WpfApplication18
     {
 
       OpenFileDialog fd = new OpenFileDialog();
-      bool? b = fd.ShowDialog(this);
-      if (b != null && (bool)b)
+      bool? chosen = fd.ShowDialog(this);
+      if (chosen == true)
       {
         OpenFile(fd.FileName);
       }
@@ -91,8 +91,7 @@ namespace WpfApplication18
         // LoadFile needs FilePath to be saved already, because the settings file name is derived
         // from it.
         LoadFile(matrixTable,path);
-        Grid table = UpdateTable(false);  
-        scrollViewer.Content = table;
+        scrollViewer.Content = UpdateTable(false);
      
     }
 
@@ -181,7 +180,7 @@ namespace WpfApplication18
 
         }
       }
-      catch (IOException ex)
+      catch (IOException)
       { }
     }
     private Grid UpdateTable(bool save)
@@ -240,17 +239,17 @@ scrollViewer.Content = UpdateTable(true);
     }
 class ignoreButtonText
 {
-  public int cell;
+  public int column;
   public string ignore;
   public override string ToString()
   {
-    return cell + ":" + ignore;
+    return column + ":" + ignore;
   }
 }
     private void ignoreRowAdd(int selectedColumn, string selectedText)
     {
       Button removeIgnore = new Button();
-      removeIgnore.Content = new ignoreButtonText { cell = selectedColumn,
+      removeIgnore.Content = new ignoreButtonText { column = selectedColumn,
       ignore = selectedText };
       removeIgnore.Click += new RoutedEventHandler(removeIgnore_Click);
       menu.Children.Add(removeIgnore);
@@ -295,7 +294,7 @@ class ignoreButtonText
       ignoreButtonText val = btn.Content as ignoreButtonText;
       // Removes one occurrence of the text. The column list stays in place even when it becomes
       // empty.
-      matrixTable.ignoreRows[val.cell].Remove(val.ignore);
+      matrixTable.ignoreRows[val.column].Remove(val.ignore);
       scrollViewer.Content = UpdateTable(true);
       menu.Children.Remove(btn);
     }
