@@ -30,8 +30,7 @@ System.Windows.Forms.Screen.PrimaryScreen.Bounds;
             if (e.KeyValue == (int)System.Windows.Forms.Keys.LControlKey)
             
             {
-                Color a = Colors.Transparent;
-                inkCanvas.Background = new SolidColorBrush(a);
+                inkCanvas.Background = new SolidColorBrush(Colors.Transparent);
 
                 // Disabling the canvas stops ink input until left Ctrl is pressed again.
                 inkCanvas.IsEnabled = false;
@@ -41,11 +40,11 @@ System.Windows.Forms.Screen.PrimaryScreen.Bounds;
         {
             if (e.KeyValue == (int)System.Windows.Forms.Keys.LControlKey)
             {
-                Color a = Colors.Transparent;
+                Color color = Colors.Transparent;
                 // Colors.Transparent has alpha 0, so this gives alpha 1 of 255: a background that
                 // is barely visible but not fully transparent.
-                a.A += 1;
-                inkCanvas.Background = new SolidColorBrush(a);
+                color.A += 1;
+                inkCanvas.Background = new SolidColorBrush(color);
           
                 inkCanvas.IsEnabled = true;
             }
@@ -56,8 +55,6 @@ System.Windows.Forms.Screen.PrimaryScreen.Bounds;
             // With no wallpaper path, the canvas keeps no image.
             if (null == path)
                 return;
-            var inx = path.LastIndexOf(".");
-            var extension = path.Substring(inx + 1);
             var file = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             var image = new System.Windows.Media.Imaging.BitmapImage();
             image.BeginInit();
