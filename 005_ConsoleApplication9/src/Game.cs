@@ -7,7 +7,7 @@ namespace ConsoleApplication9
     /// Static so LocalPlayer.Update can read the current frame time.
     /// </summary>
     public static float _SecondsElapsed;
-    public static Color _Finnish = Color.FromArgb(0, 0, 255);
+    public static Color _Finish = Color.FromArgb(0, 0, 255);
     Color _StartPlace = Color.FromArgb(0, 150, 0);
     public Surface _Background;
     readonly List<LocalPlayer> _Players = new List<LocalPlayer>();

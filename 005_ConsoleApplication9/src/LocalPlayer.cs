@@ -12,7 +12,7 @@ namespace ConsoleApplication9
       // Maps values above -360 into [0,360): -3 becomes 357 and 363 becomes 3.
       return (value + 360) % 360;
     }
-    public float _speedVeloticy = 5;
+    public float _speedVelocity = 5;
     public Color _WallColor = Color.FromArgb(50,50,50);
 
 
@@ -59,18 +59,18 @@ namespace ConsoleApplication9
         // Bounce: velocity is reversed and halved.
         _SpeedDelta = Physics.Mul(_SpeedDelta, -0.5f);
       }
-      else if (_Pixel == Game._Finnish)
+      else if (_Pixel == Game._Finish)
       {
         _IsWin = true;
       }
     }
 		public void RotateLeft()
 		{
-			_Angle-=3;
+			_Angle -= _AngleDelta;
 		}
 		public void RotateRight()
 		{
-			_Angle+=3;
+			_Angle += _AngleDelta;
 		}
     const float _AngleDelta = 3;
 		public void MoveUp()
@@ -81,7 +81,7 @@ namespace ConsoleApplication9
         float _Distance = Physics.Distance(_SpeedDelta);
         // Pitch rises with speed: a speed of 10 beeps at 337 Hz.
         Console.Beep((int)_Distance * 30 + 37, 1);
-        PointF _Acceleration = Physics.Rotate(new PointF(_speedVeloticy, 0), _Angle);
+        PointF _Acceleration = Physics.Rotate(new PointF(_speedVelocity, 0), _Angle);
         _SpeedDelta = Physics.Add(_SpeedDelta, _Acceleration);
       }
 		}

@@ -47,13 +47,13 @@ namespace ConsoleApplication9
       if (Settings.Default._Nick.Length == 0)
         Settings.Default._Nick = Dns.GetHostName();
 
-      InstallizeNetwork();
+      InitializeNetwork();
       Video.SetVideoMode(800, 600);
       Events.Tick += new EventHandler<TickEventArgs>(Update);
       Events.Run();
     }
 
-    void InstallizeNetwork()
+    void InitializeNetwork()
     {
       // Connects synchronously to fixed port 5300 and throws before the window opens if the server
       // cannot be reached.

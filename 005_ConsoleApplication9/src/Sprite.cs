@@ -9,7 +9,7 @@ namespace ConsoleApplication9
     /// <summary>
     /// Each assignment loads arial.ttf from the current directory and builds a new text sprite.
     /// </summary>
-    public string _Nick { set { string _text = value; this._TextSprite = new TextSprite(_text, new SdlDotNet.Graphics.Font("arial.ttf", 12)); } } 
+    public string _Nick { set { this._TextSprite = new TextSprite(value, new SdlDotNet.Graphics.Font("arial.ttf", 12)); } } 
 
     public readonly PointF _p1 = new PointF(0, 10);
     public readonly PointF _p2 = new PointF(10, 0);
