@@ -16,7 +16,7 @@ namespace WpfApplication4
         /// Deadline for the next flash; starts at now, so the first tick collapses the grid and the
         /// next tick past 100 ms shows it and schedules the next one.
         /// </summary>
-        DateTime _DateTime = DateTime.Now;
+        DateTime _NextFlash = DateTime.Now;
         List<Key> _PressedKeys = new List<Key>();
         int _numbers = 4;
         int _size = 160;
@@ -39,14 +39,14 @@ namespace WpfApplication4
 
         void _DispatcherTimer_Tick(object sender, EventArgs e)
         {
-            if (_DateTime < DateTime.Now)
+            if (_NextFlash < DateTime.Now)
                 _WrapPanel.Visibility = Visibility.Collapsed;
 
             // The grid stays visible for roughly 100 ms after a deadline passes, then a new
             // deadline 10 to 19 seconds ahead is set, e.g. Next(10) = 3 gives 13 seconds.
-            if (_DateTime + TimeSpan.FromMilliseconds(100) < DateTime.Now)
+            if (_NextFlash + TimeSpan.FromMilliseconds(100) < DateTime.Now)
             {
-                _DateTime = DateTime.Now + TimeSpan.FromSeconds(10 + new Random().Next(10));
+                _NextFlash = DateTime.Now + TimeSpan.FromSeconds(10 + new Random().Next(10));
                 // A held Space keeps the grid hidden even when a flash is due.
                 if (!Keyboard.IsKeyDown(Key.Space))
                     _WrapPanel.Visibility = Visibility.Visible;
@@ -62,12 +62,12 @@ namespace WpfApplication4
 
         }
 
-        void Resize(int _int)
+        void Resize(int _step)
         {
             // Size must stay above zero; a step that would reach zero or below is ignored.
-            if (_int + _size > 0)
+            if (_step + _size > 0)
             {
-                _WrapPanel.Width = _WrapPanel.Height = _size += _int;
+                _WrapPanel.Width = _WrapPanel.Height = _size += _step;
                 GenerateNumbers();
             }
         }
