@@ -121,22 +121,22 @@ namespace ClassViewer
                                            _ReturnType = _methodInfo.ReturnType.Name,
                                            _Parametrs = _methodInfo.GetParameters()
                                        }).Concat(from _type in types
-                                                 from _methodInfo in _type.GetProperties().OfType<PropertyInfo>()
+                                                 from _propertyInfo in _type.GetProperties()
                                                  select
                                                      new MyMethodInfo()
                                                      {
-                                                         _name = _methodInfo.Name,
-                                                         _classname = _methodInfo.DeclaringType.FullName,
-                                                         _ReturnType = _methodInfo.PropertyType.Name,
+                                                         _name = _propertyInfo.Name,
+                                                         _classname = _propertyInfo.DeclaringType.FullName,
+                                                         _ReturnType = _propertyInfo.PropertyType.Name,
                                                          _Parametrs = new ParameterInfo[0]
                                                      }).Concat(from _type in types
-                                                               from _methodInfo in _type.GetFields().OfType<FieldInfo>()
+                                                               from _fieldInfo in _type.GetFields()
                                                                select
                                                                    new MyMethodInfo()
                                                                    {
-                                                                       _name = _methodInfo.Name,
-                                                                       _classname = _methodInfo.DeclaringType.FullName,
-                                                                       _ReturnType = _methodInfo.FieldType.Name,
+                                                                       _name = _fieldInfo.Name,
+                                                                       _classname = _fieldInfo.DeclaringType.FullName,
+                                                                       _ReturnType = _fieldInfo.FieldType.Name,
                                                                        _Parametrs = new ParameterInfo[0]
                                                                    });
                     if (_Parametrs.Length > 0)
@@ -147,7 +147,7 @@ namespace ClassViewer
                         // A member is yielded once per matching parameter, so two matching
                         // parameters list it twice; properties and fields have no parameters and
                         // drop out.
-                        members = from ca in Parametrs where ca._Parametr.ParameterType.Name.StartsWith(_Parametrs, true, CultureInfo.CurrentCulture) select ca._member;
+                        members = from _pair in Parametrs where _pair._Parametr.ParameterType.Name.StartsWith(_Parametrs, true, CultureInfo.CurrentCulture) select _pair._member;
                     }
                     if (_methodtext.Length > 0)
                     {
@@ -161,8 +161,7 @@ namespace ClassViewer
                     }
                     foreach (var member in members)
                     {
-                        string text3 = member.ToString();
-                        this._listBox1.Items.Add(text3);
+                        this._listBox1.Items.Add(member.ToString());
                     }
                 }
                 else
