@@ -101,11 +101,10 @@ namespace SpaceGame
 
         private void UpdateSound()
         {
-            bool _isNull = _ISound == null;
-            if (_isNull == false)
+            if (_ISound != null)
             {
-                // Sound positions use 100 pixels per sound unit, the same scale as _SD.
-                IrrKlang.Vector3D _Pos = new IrrKlang.Vector3D( _position.X / 100, _position.Y/100, 0);
+                // Sound positions use one sound unit per metre.
+                IrrKlang.Vector3D _Pos = new IrrKlang.Vector3D( _position.X / GameObject._PixelsPerMeter, _position.Y/GameObject._PixelsPerMeter, 0);
                 _ISound.Position = _Pos;
             }
         }
@@ -166,8 +165,7 @@ namespace SpaceGame
             // may be enumerated.
             Game._SpritesToRemove.Add(this);
             Dispose(false);
-            bool _isRemoved = _ISound == null;
-            if (!_isRemoved)
+            if (_ISound != null)
                 _ISound.Stop();
             _StackTrace = new StackTrace(true);
             
@@ -191,7 +189,7 @@ namespace SpaceGame
         
         public static void Explode(PointF _position)
         {
-            IrrKlang.ISound _S = Game._ISoundEngine.Play3D(Content._ISoundShipExp, _position.X / 100, _position.Y / 100, 0, false, false, true);
+            IrrKlang.ISound _S = Game._ISoundEngine.Play3D(Content._ISoundShipExp, _position.X / GameObject._PixelsPerMeter, _position.Y / GameObject._PixelsPerMeter, 0, false, false, true);
             // With positions scaled by 100, a MaxDistance of 10 corresponds to 1000 pixels.
             _S.MaxDistance = 10;
             ParticleRectangleEmitter particles = new ParticleRectangleEmitter(Game._ParticleSystem, new SizeF(2, 2), new SizeF(5, 2));
@@ -223,7 +221,7 @@ namespace SpaceGame
         protected PointF _positionDelta;
         protected float _speedSlowing = 0.97f;
         // 1m = 100 pix.
-        public const float _SD = 100;
+        public const float _PixelsPerMeter = 100;
 
 
         public GameObject(int _X, int _Y, float _Angle, SurfaceCollection _SurfaceCollection, Map _Map)
@@ -285,7 +283,7 @@ namespace SpaceGame
         {
             // The listener sits at the camera's focus point, not at the ship, so sound follows
             // what is centred on screen.
-            IrrKlang.Vector3D _Pos = new IrrKlang.Vector3D( (_position.X + _pos.X) / _SD, (_position.Y + _pos.Y) / _SD, 0);
+            IrrKlang.Vector3D _Pos = new IrrKlang.Vector3D( (_position.X + _pos.X) / _PixelsPerMeter, (_position.Y + _pos.Y) / _PixelsPerMeter, 0);
             Game._ISoundEngine.SetListenerPosition(_Pos, new IrrKlang.Vector3D(0, 0, 1));
         }
 
@@ -384,7 +382,7 @@ namespace SpaceGame
         protected virtual void MoveUp()
         {
             _IsMoveUP = true;
-            Vector _Vector = Vector.FromDirection((int)_Angle, (float)_moveSensivity);       // create vector for given angle with a given lenght
+            Vector _Vector = Vector.FromDirection((int)_Angle, _moveSensivity);       // create vector for given angle with a given lenght
             _positionDelta.X += _Vector.X;
             _positionDelta.Y += _Vector.Y;
 
@@ -393,7 +391,7 @@ namespace SpaceGame
 
         protected virtual void MoveDown()
         {
-            Vector _Vector = Vector.FromDirection((int)_Angle, -(float)_moveSensivity);       
+            Vector _Vector = Vector.FromDirection((int)_Angle, -_moveSensivity);       
             _positionDelta.X += _Vector.X;
             _positionDelta.Y += _Vector.Y;
         }
@@ -463,8 +461,8 @@ namespace SpaceGame
 
             // A null collision between bot and player means no wall blocks the line, so the player
             // is visible.
-            PointF? _IsVisible = _Map.Collision(_Player._position, _position, out _Line);
-            bool inLineOfSight = _IsVisible == null;
+            PointF? _WallHit = _Map.Collision(_Player._position, _position, out _Line);
+            bool inLineOfSight = _WallHit == null;
             if (inLineOfSight == true)
             {
                 _LastCheckPoint = _Player._position;
@@ -488,7 +486,7 @@ namespace SpaceGame
         private void Follow(TickEventArgs args, PointF _LastCheckPoint, bool _Attack)
         {
             PointF _D = new PointF(_LastCheckPoint.X - _position.X, _LastCheckPoint.Y - _position.Y);
-            double _Rad = (float)Math.Atan2((double)_D.Y, (double)_D.X);
+            double _Rad = (float)Math.Atan2(_D.Y, _D.X);
 
             float _Angle = (float)((_Rad / 3.14) * 180);
             float _DiffAngle = _Angle - this._Angle;
@@ -649,7 +647,7 @@ namespace SpaceGame
             // The flying-bullet sound is placed at raw pixel coordinates, unlike the shot sound,
             // until UpdateSound rescales it on the next position update.
             _ISound = Game._ISoundEngine.Play3D(Content._ISoundPatronFly, _X, _Y, 0, true, false, true);
-            IrrKlang.ISound _S2 = Game._ISoundEngine.Play3D(Content._ISoundPatronShoot, _X / 100f, _Y / 100f, 0, false, false, true);
+            Game._ISoundEngine.Play3D(Content._ISoundPatronShoot, _X / _PixelsPerMeter, _Y / _PixelsPerMeter, 0, false, false, true);
             _speedSlowing = 1;
             _RotationEnabled = true;
             Vector _Vector = Vector.FromDirection((int)_Angle, _moveSensivity);

@@ -69,8 +69,8 @@ namespace SpaceGame
             // crossing it counts as ground.
             PointF _FirstGround = new PointF(_position.X, _position.Y - 20);
             PointF _SecondGround = new PointF(_position.X, _position.Y + 20);
-            Line? li = null;
-            PointF? _PointColl = _Map.Collision(_FirstGround, _SecondGround,out li);
+            Line? _Wall = null;
+            PointF? _PointColl = _Map.Collision(_FirstGround, _SecondGround,out _Wall);
             if (_PointColl != null)
             {
                 _position = (PointF)_PointColl;
@@ -98,8 +98,8 @@ namespace SpaceGame
             // reverses before stepping off an edge.
             PointF _FirstGround = new PointF(_position.X + _Sign * 5, _position.Y - 20);
             PointF _SecondGround = new PointF(_position.X + _Sign * 5, _position.Y + 20);
-            Line? li = null;
-            PointF? _PointColl = _Map.Collision(_FirstGround, _SecondGround,out li);
+            Line? _Wall = null;
+            PointF? _PointColl = _Map.Collision(_FirstGround, _SecondGround,out _Wall);
             
             if (_PointColl == null)
             {
