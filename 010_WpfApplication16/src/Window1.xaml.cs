@@ -49,23 +49,23 @@ namespace WpfApplication16 {
             udpIrcNetwork.Dispose();
         }
 
-        void udpIrcNetwork_onUdpReceived(UDPNode arg1, byte[] arg2) {
-            var stream = new MemoryStream(arg2);
+        void udpIrcNetwork_onUdpReceived(UDPNode node, byte[] data) {
+            var stream = new MemoryStream(data);
             var reader = new BinaryReader(stream);
             // ReadString expects the length-prefixed string that BinaryWriter.Write(string)
             // produces when a message is sent.
-            var message = arg1.hostName + ":" + arg1.port  + "<" + arg1.name + ">" + reader.ReadString() +"\n";
+            var message = node.hostName + ":" + node.port  + "<" + node.name + ">" + reader.ReadString() +"\n";
             textBoxHistory.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action<string>(textBoxHistory.AppendText),message );
         }
 
-        void udpIrcNetwork_onUdpUserLeave(UDPNode obj) {
+        void udpIrcNetwork_onUdpUserLeave(UDPNode node) {
             // Removal matches by string equality, so this key must be built exactly as in the join
             // handler.
-            listBoxUsers.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action<object>(listBoxUsers.Items.Remove), obj.name + "-" + obj.keyName);
+            listBoxUsers.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action<object>(listBoxUsers.Items.Remove), node.name + "-" + node.keyName);
         }
 
-        void udpIrcNetwork_onUdpUserJoin(UDPNode obj) {
-            listBoxUsers.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new returnDelegate<int, object>(listBoxUsers.Items.Add), obj.name+"-"+obj.keyName);
+        void udpIrcNetwork_onUdpUserJoin(UDPNode node) {
+            listBoxUsers.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new returnDelegate<int, object>(listBoxUsers.Items.Add), node.name+"-"+node.keyName);
         }
 
         void textBoxSend_KeyDown(object sender, KeyEventArgs e) {
