@@ -68,8 +68,7 @@ namespace LevelEditor3
         {
             var _Position = e.GetPosition(_InkCanvas);
             // Coordinates are truncated toward zero, so 12.9:3.7 shows as 12:3.
-            var text = (int)_Position.X + ":" + (int)_Position.Y;
-            _TextBlock.Text = text;
+            _TextBlock.Text = (int)_Position.X + ":" + (int)_Position.Y;
         }
         /// <summary>
         /// In polygon mode the first left click starts a stroke and each later click appends a
@@ -92,8 +91,7 @@ namespace LevelEditor3
                     else
                     {
                         var _P = e.GetPosition(_InkCanvas);
-                        var _SLP = new StylusPoint(_P.X, _P.Y);
-                        _StrokeActive.StylusPoints.Add(_SLP);
+                        _StrokeActive.StylusPoints.Add(new StylusPoint(_P.X, _P.Y));
 
                     }
                 }
@@ -108,7 +106,7 @@ namespace LevelEditor3
             }
             else
             {
-                StrokeActive();
+                CloseActiveStroke();
             }
         }
         /// <summary>
@@ -143,14 +141,14 @@ namespace LevelEditor3
         }
         void SetMode(InkCanvasEditingMode _mode)
         {
-            StrokeActive();
+            CloseActiveStroke();
             _InkCanvas.EditingMode = _mode;
         }
         /// <summary>
         /// Closes the open polygon by running the same handler ink strokes get, which appends the
         /// first point again; clearing the field afterwards keeps it from closing twice.
         /// </summary>
-        void StrokeActive()
+        void CloseActiveStroke()
         {
             if (_StrokeActive != null)
             {
