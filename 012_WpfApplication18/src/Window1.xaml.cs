@@ -112,18 +112,18 @@ namespace WpfApplication18
 
                         if (j < ignoreRows.Length && ignoreRows[j] != null)
                         {
-                            foreach (var str in ignoreRows[j])
+                            foreach (var rule in ignoreRows[j])
                             {
                                 // An empty match string is only valid for mark and colours every
                                 // cell of the column. The colour handler does not reject an empty
                                 // selection, so choosing a colour with nothing selected creates
                                 // such a rule.
-                                if (str.str == "")
+                                if (rule.str == "")
                                 {
-                                    if (str.action == IgnoreAction.mark)
+                                    if (rule.action == IgnoreAction.mark)
                                     {
-                                        if (str.color == null) throw new Exception();
-                                        textbox.Background = new SolidColorBrush(getColor(str));
+                                        if (rule.color == null) throw new Exception();
+                                        textbox.Background = new SolidColorBrush(getColor(rule));
                                         continue;
                                     }
                                     else throw new Exception();
@@ -133,20 +133,20 @@ namespace WpfApplication18
                                 
                                 // A whole-cell rule matches only on exact equality; otherwise the
                                 // text may occur anywhere in the cell.
-                                if (str.wholeCell)
+                                if (rule.wholeCell)
                                 {
-                                    if (str.str == currText)
+                                    if (rule.str == currText)
                                     {
                                         ind = 0;
                                     }
                                 }
                                 else
                                 {
-                                    ind = currText.IndexOf(str.str);
+                                    ind = currText.IndexOf(rule.str);
                                 }
                                 if (ind != -1)
                                 {
-                                    switch (str.action)
+                                    switch (rule.action)
                                     {
                                         case IgnoreAction.ignore:
                                             // rd was already added to the grid, so zeroing its
@@ -157,11 +157,11 @@ namespace WpfApplication18
                                             hideRows.Add(i);
                                             break;
                                         case IgnoreAction.mark:
-                                            if (str.color == null) throw new Exception();
+                                            if (rule.color == null) throw new Exception();
                                             // Only a cell that still has no background is
                                             // coloured, so of several matching text marks the one
                                             // listed first keeps its colour.
-                                            if (textbox.Background == null) textbox.Background =  new SolidColorBrush(getColor(str));
+                                            if (textbox.Background == null) textbox.Background =  new SolidColorBrush(getColor(rule));
                                             break;
                                     }
 
@@ -217,13 +217,13 @@ namespace WpfApplication18
         /// <summary>
         /// Copies the stored RGBA bytes into a WPF colour by field name.
         /// </summary>
-        public static Color getColor(ignoreRowsItem str)
+        public static Color getColor(ignoreRowsItem rule)
         {
             Color color = new Color();
-            color.R = str.color.r;
-            color.B = str.color.b;
-            color.G = str.color.g;
-            color.A = str.color.a;           
+            color.R = rule.color.r;
+            color.B = rule.color.b;
+            color.G = rule.color.g;
+            color.A = rule.color.a;           
             return color;
         }
 
@@ -350,28 +350,28 @@ namespace WpfApplication18
                 try
                 {
                     DataContractSerializer formatter = new DataContractSerializer(typeof(saveLoadParams));
-                    saveLoadParams i = null;
+                    saveLoadParams param = null;
                     try
                     {
-                        i = (saveLoadParams)formatter.ReadObject(fs);
+                        param = (saveLoadParams)formatter.ReadObject(fs);
                     }
                     
                     catch(Exception ) { return; }
 
                     // Rules are replayed through ignoreRowAdd and SplitAdd rather than assigned,
                     // so the menu gets a remove button for each one.
-                    for (int j = 0; j < i.ignoreRows.Length; j++)
+                    for (int j = 0; j < param.ignoreRows.Length; j++)
                     {
-                        if (i.ignoreRows[j] != null)
+                        if (param.ignoreRows[j] != null)
                         {
-                            foreach (ignoreRowsItem ignoreRow in i.ignoreRows[j])
+                            foreach (ignoreRowsItem ignoreRow in param.ignoreRows[j])
                             {
                                 ignoreRowAdd(j, ignoreRow);
                             }
                         }
                     }
                     
-                    foreach (char split in i.splitParams)
+                    foreach (char split in param.splitParams)
                     {
                         SplitAdd(split.ToString());
                     }
@@ -412,13 +412,13 @@ namespace WpfApplication18
             // FileMode.Create replaces any earlier settings for this path.
             using (FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write))
             {
-                saveLoadParams n = new saveLoadParams();
-                n.ignoreRows = matrixTable.ignoreRows;
-                n.splitParams = matrixTable.splitParams;
+                saveLoadParams param = new saveLoadParams();
+                param.ignoreRows = matrixTable.ignoreRows;
+                param.splitParams = matrixTable.splitParams;
 
                 DataContractSerializer formatter = new DataContractSerializer(typeof(saveLoadParams));
                 
-                formatter.WriteObject(fs, n);
+                formatter.WriteObject(fs, param);
                 fs.Flush();
             }
         }
@@ -525,7 +525,7 @@ namespace WpfApplication18
 
             if (irowsItem.color != null) removeIgnoreButton.Background = new SolidColorBrush(MatrixTable.getColor(irowsItem));
 
-            removeIgnoreButton.Content = new ignoreButtonText() { cell = selectedColumn, ignore = irowsItem };
+            removeIgnoreButton.Content = new ignoreButtonText() { column = selectedColumn, ignore = irowsItem };
             removeIgnoreButton.Click += new RoutedEventHandler(removeIgnore_Click);
             menu.Children.Add(removeIgnoreButton);
            
@@ -571,21 +571,21 @@ namespace WpfApplication18
 
             // The button holds the rule object itself, so removal by reference drops exactly that
             // rule, even when another rule has the same text.
-            matrixTable.ignoreRows[ibt.cell].Remove(ibt.ignore);
+            matrixTable.ignoreRows[ibt.column].Remove(ibt.ignore);
             scrollViewer.Content = UpdateTable(true);
             menu.Children.Remove(b);
         }
        
         class ignoreButtonText
         {
-            public int cell;
+            public int column;
             public ignoreRowsItem ignore;
             /// <summary>
             /// Button caption as "column:text", for example "2:ERROR".
             /// </summary>
             public override string ToString()
             {
-                return cell + ":" + ignore.str;
+                return column + ":" + ignore.str;
             }
         }
 
