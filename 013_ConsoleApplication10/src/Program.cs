@@ -9,7 +9,7 @@ namespace ConsoleApplication10
     {
         static void Main(string[] args)
         {
-            Program p = new Program();
+            new Program();
         }
 
         public class ClassA
@@ -45,8 +45,7 @@ namespace ConsoleApplication10
                 test = "hidden"
             };
 
-            var TestResult = GetString(c);
-            Console.WriteLine(TestResult);
+            Console.WriteLine(GetString(c));
             Console.ReadLine();
         }
 
@@ -78,9 +77,9 @@ namespace ConsoleApplication10
 
                         if (member is FieldInfo)
                         {
-                            var property = (FieldInfo)member;
-                            var val = property.GetValue(_Obj);
-                            sMember = sMember + property.Name + ": " + val + "\t";
+                            var field = (FieldInfo)member;
+                            var val = field.GetValue(_Obj);
+                            sMember = sMember + field.Name + ": " + val + "\t";
                         }
                     }
                 }
