@@ -79,9 +79,9 @@ namespace ConsoleApplication19 {
 
 
 			PointF TranslatePoint(PointF _SpeedDelta, Matrix _Matrix) {
-				PointF[] _Translatipn = new[] { _SpeedDelta };
-				_Matrix.TransformPoints(_Translatipn);
-				return _Translatipn[0];
+				PointF[] _Translation = new[] { _SpeedDelta };
+				_Matrix.TransformPoints(_Translation);
+				return _Translation[0];
 			}
 
 			public float _Radians {
@@ -96,8 +96,8 @@ namespace ConsoleApplication19 {
 				_Matrix.TransformPoints(_Points);
 				var _PointList = new ArrayList();
 				foreach (var _Point in _Points) _PointList.Add(new Point((int)_Point.X, (int)_Point.Y));
-				var _Polygon1 = new Polygon(_PointList);
-				_Surface.Draw(_Polygon1, _Color);
+				var _Polygon = new Polygon(_PointList);
+				_Surface.Draw(_Polygon, _Color);
 			}
 
 

@@ -15,7 +15,7 @@ using SdlDotNet.Input;
 namespace ConsoleApplication19 {
 	class Program {
 		static void Main(string[] args) {
-			Menu d = new Menu();
+			new Menu();
 		}
 	}
 
@@ -36,11 +36,11 @@ namespace ConsoleApplication19 {
 			_RootDir =  Path.GetFullPath("../../../");
 			// The font path is built from the directory three levels above the working directory,
 			// so arial.ttf must sit there.
-			SdlDotNet.Graphics.Font d = new SdlDotNet.Graphics.Font(_RootDir + "\\arial.ttf", 50);
-			_TextSprite = new TextSprite(d);
+			SdlDotNet.Graphics.Font font = new SdlDotNet.Graphics.Font(_RootDir + "\\arial.ttf", 50);
+			_TextSprite = new TextSprite(font);
 			// Blocks on console input and on connecting or accepting before any window opens. The
 			// listener thread already runs when the video mode is set.
-			InstallizeNetwork();
+			InitializeNetwork();
 			Video.SetVideoMode(800, 600);
 			Events.Tick += new EventHandler<TickEventArgs>(Events_Tick);
 			Events.Run();
@@ -52,7 +52,7 @@ namespace ConsoleApplication19 {
 		/// Runs on the tick thread or, for the peer's Alive packet, on the listener thread: the lock
 		/// keeps a tick from seeing the game half built.
 		/// </summary>
-		void LoadGAme() {
+		void LoadGame() {
 			lock (this) {
 				Video.Screen.Fill(Color.Black);
 
@@ -73,7 +73,7 @@ namespace ConsoleApplication19 {
 			GameOver();
 		}
 		
-		void InstallizeNetwork() {
+		void InitializeNetwork() {
 			DConsole.WriteLine("Server:1", ConsoleColor.Red);
 			DConsole.WriteLine("Client:2", ConsoleColor.Blue);		
 			var line = Console.ReadLine();
@@ -93,9 +93,6 @@ namespace ConsoleApplication19 {
 				_TcpClient = _TcpListener.AcceptTcpClient();
 			}
 
-			NetworkStream _NetworkStream = _TcpClient.GetStream();
-			BinaryReader _BinaryReader = new BinaryReader(_NetworkStream);
-		
 			var _Listener = new Listener { _TcpClient = _TcpClient};
 			_Listener._onReceive += new Listener.OnReceive(Listener__onReceive);
 			_Listener.onRemoteSocketClosedConnection += new Action<Listener>(Listener_onRemoteSocketClosedConnection);
@@ -126,7 +123,7 @@ namespace ConsoleApplication19 {
 				PointF _Position = new PointF();
 
 				if (_PacketType == PacketType.PositionPacket) {
-					// Position packets that arrive before LoadGAme creates _Game are ignored here.
+					// Position packets that arrive before LoadGame creates _Game are ignored here.
 					if (_GameState ==  GameState.Alive) {
 
                         // Coordinates and angle travel as whole Int16 values, so fractions are
@@ -145,7 +142,7 @@ namespace ConsoleApplication19 {
 					GameOver();
 				}
 				else if (_PacketType == PacketType.Alive) {
-					LoadGAme();
+					LoadGame();
 				} else Debugger.Break();
 			}
 			finally {
@@ -159,7 +156,7 @@ namespace ConsoleApplication19 {
 
 		/// <summary>
 		/// Runs once per SDL tick. The screen is not cleared between frames, so trails stay drawn
-		/// until LoadGAme fills it black.
+		/// until LoadGame fills it black.
 		/// </summary>
 		private void Events_Tick(object sender, TickEventArgs e) {
 			lock (this) {
@@ -174,7 +171,7 @@ namespace ConsoleApplication19 {
 						// Space restarts the round here and, through the Alive packet, on the peer.
 						if (Keyboard.IsKeyPressed(Key.Space)) {
 							_Sender.Send(new byte[] { (byte)PacketType.Alive });
-							LoadGAme();
+							LoadGame();
 						}
 					}
 				}
