@@ -40,8 +40,7 @@ namespace Server
 				TcpClient _TcpClient = _Listener.AcceptTcpClient();
 				Client _Client = new Client(_TcpClient);
 				_Client._Clients = _Clients;
-				int id = Arrays.putToNextFreePlace(_Client, _Clients);
-				_Client._id = id;
+				_Client._id = Arrays.putToNextFreePlace(_Client, _Clients);
 				_Client.StartListen();
 			}
 		}
