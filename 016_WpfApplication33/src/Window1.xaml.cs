@@ -39,9 +39,9 @@ namespace WpfApplication33
             ircConnection.onUserLeave += new Action<User>(ircConnection_onUserLeave);
         }
 
-        void ircConnection_onMessage(User arg1, string arg2)
+        void ircConnection_onMessage(User user, string text)
         {
-            WriteMessage(arg1.ip+":"+arg1.user+":"+arg1.name+":"+arg2+"\n");
+            WriteMessage(user.ip+":"+user.user+":"+user.name+":"+text+"\n");
         }
 
          void ircConnection_onUserLeave(User user)
