@@ -77,12 +77,12 @@ namespace Server
             {
                 // Drop the packet if the target byte is missing or past the slot array.
                 if (_data.Length < 2 || _data[1] >= _Clients.Length) return;
-                byte[] _new = new byte[_data.Length - 1];
+                byte[] _Packet = new byte[_data.Length - 1];
                 // Drops the type and target bytes and puts the sender id in front, so "27, 3, a,
                 // b" from player 5 reaches player 3 as "5, a, b".
-                Buffer.BlockCopy(_data, 2, _new, 1, _data.Length - 2);
-                _new[0] = (byte)_id;
-                if (_Clients[_data[1]] != null) _Clients[_data[1]].Send(_new);
+                Buffer.BlockCopy(_data, 2, _Packet, 1, _data.Length - 2);
+                _Packet[0] = (byte)_id;
+                if (_Clients[_data[1]] != null) _Clients[_data[1]].Send(_Packet);
             }
             else
             {
@@ -94,11 +94,11 @@ namespace Server
         void SendToAll(byte[] _data)
         {
             // Every relayed packet starts with the sender's id byte.
-            byte[] _new = new byte[_data.Length + 1];
+            byte[] _Packet = new byte[_data.Length + 1];
 
-            _new[0]=(byte)_id;
-            Buffer.BlockCopy(_data, 0, _new, 1, _data.Length);
-            foreach (Client _Client in _Clients) if (_Client != null && _Client != this) _Client.Send(_new);
+            _Packet[0]=(byte)_id;
+            Buffer.BlockCopy(_data, 0, _Packet, 1, _data.Length);
+            foreach (Client _Client in _Clients) if (_Client != null && _Client != this) _Client.Send(_Packet);
         }
         public void Update()
         {

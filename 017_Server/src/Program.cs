@@ -9,8 +9,8 @@ namespace Server
         static void Main()
         {
             // Port 5300 is the only listening port; clients must connect to it.
-            Server _aServer = new Server(5300);
-            _aServer.Start();
+            Server _Server = new Server(5300);
+            _Server.Start();
         }
     }
 }

@@ -28,10 +28,10 @@ namespace Server
             Directory.SetCurrentDirectory(_Path);
 
             string[] _MapFiles = Directory.GetFiles(_Path,"*.png");
-            var r = new Random ();
+            var _Random = new Random ();
             // Each start shuffles the map file names once, so every client of this run gets the
             // same order.
-            _Files = _MapFiles.OrderBy (_File=> r.Next()).Select (_File => Path.GetFileName (_File)).ToArray ();
+            _Files = _MapFiles.OrderBy (_File=> _Random.Next()).Select (_File => Path.GetFileName (_File)).ToArray ();
             this._Port=_Port;
             
 
