@@ -68,24 +68,24 @@ namespace SpaceGame
         {
             foreach (System.Windows.Ink.Stroke s in strokeCollection)
             {
-                System.Windows.Point? firstone = null;
+                System.Windows.Point? previous = null;
                 foreach (System.Windows.Input.StylusPoint sp in s.StylusPoints)
                 {
                     System.Windows.Point p = new System.Windows.Point(sp.X, sp.Y);
                     // The first point of a stroke only starts a segment, so a one-point stroke
                     // never collides.
-                    if (firstone != null)
+                    if (previous != null)
                     {
-                        System.Windows.Point? col = ixroto.Physics.LineCollision(position, oldPossition, p, (System.Windows.Point)firstone);
+                        System.Windows.Point? col = ixroto.Physics.LineCollision(position, oldPossition, p, (System.Windows.Point)previous);
                         // Set before the hit test, so on a hit it names the segment that was
                         // crossed.
-                        line = new System.Windows.Media.LineGeometry(p, (System.Windows.Point)firstone);
+                        line = new System.Windows.Media.LineGeometry(p, (System.Windows.Point)previous);
                         if (col != null)
                         {
                             return col;
                         }
                     }
-                    firstone = p;
+                    previous = p;
                 }
             }
             line = null;

@@ -161,14 +161,14 @@ namespace SpaceGame
             gameObjects.Add(remotePlayer);
         }
 
-        void player_onLeave(NetworkPlayer obj)
+        void player_onLeave(NetworkPlayer player)
         {
-            removePlayer(obj);
+            removePlayer(player);
         }
 
-        void removePlayer(Player obj)
+        void removePlayer(Player player)
         {
-            gameObjects.Remove(obj);
+            gameObjects.Remove(player);
         }
 
         internal void disconnect()

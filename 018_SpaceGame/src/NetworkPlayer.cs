@@ -63,8 +63,8 @@ namespace SpaceGame
         void readShoot(BinaryReader reader)
         {
             Vector shootAt = new Vector();
-            double x = (double)reader.ReadSByte();
-            double y = (double)reader.ReadSByte();
+            double x = reader.ReadSByte();
+            double y = reader.ReadSByte();
 
             // Reverses the sender's scaling by 127. For example 76 / 127 ≈ 0.598.
             shootAt.X = x / 127;

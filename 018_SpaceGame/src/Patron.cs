@@ -34,7 +34,7 @@ namespace SpaceGame
             this.move = new Vector(move.X * speed, move.Y * speed);
             this.position = position;
 
-            elipse = createElipe();
+            elipse = createEllipse();
             // Adds itself to gameObjects, so its creator need not keep a reference.
             GameEngine.gameObjects.Add(this);
 
@@ -49,7 +49,7 @@ namespace SpaceGame
             remove();
         }
 
-        Ellipse createElipe()
+        Ellipse createEllipse()
         {
             Ellipse elipse = new Ellipse();
             elipse.Fill = new SolidColorBrush(Colors.Black);

@@ -40,12 +40,11 @@ namespace SpaceGame
         }
 
         /// <summary>
-        /// Patron adds itself to gameObjects and the panel, so the local reference is not needed
-        /// afterwards.
+        /// Patron adds itself to gameObjects and the panel, so no reference to it is kept here.
         /// </summary>
         public void Shoot(Vector vector)
         {
-            Patron p = new Patron(rootPanel, vector, position, map);
+            new Patron(rootPanel, vector, position, map);
         }
 
         public Player(Panel rootPanel, Point position, Map map)

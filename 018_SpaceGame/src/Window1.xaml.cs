@@ -74,9 +74,9 @@ namespace SpaceGame
             base.OnClosed(e);
         }
 
-        void consoleModel_onConsoleCommand(string obj)
+        void consoleModel_onConsoleCommand(string command)
         {
-            if (obj.ToLower() == "exit")
+            if (command.ToLower() == "exit")
             {
                 this.Close();
             }
