@@ -15,39 +15,39 @@ namespace ClassViewer
 
         private void InitializeComponent()
         {
-            this._textBox1 = new System.Windows.Forms.TextBox();
-            this._listBox1 = new System.Windows.Forms.ListBox();
+            this._patternTextBox = new System.Windows.Forms.TextBox();
+            this._resultListBox = new System.Windows.Forms.ListBox();
             this.SuspendLayout();
             // 
-            // _textBox1
+            // _patternTextBox
             // 
-            this._textBox1.Location = new System.Drawing.Point(2, 4);
-            this._textBox1.Name = "_textBox1";
-            this._textBox1.Size = new System.Drawing.Size(527, 20);
-            this._textBox1.TabIndex = 0;
+            this._patternTextBox.Location = new System.Drawing.Point(2, 4);
+            this._patternTextBox.Name = "_patternTextBox";
+            this._patternTextBox.Size = new System.Drawing.Size(527, 20);
+            this._patternTextBox.TabIndex = 0;
             // 
-            // _listBox1
+            // _resultListBox
             // 
-            this._listBox1.FormattingEnabled = true;
-            this._listBox1.Location = new System.Drawing.Point(4, 29);
-            this._listBox1.Name = "_listBox1";
-            this._listBox1.Size = new System.Drawing.Size(524, 264);
-            this._listBox1.TabIndex = 1;
+            this._resultListBox.FormattingEnabled = true;
+            this._resultListBox.Location = new System.Drawing.Point(4, 29);
+            this._resultListBox.Name = "_resultListBox";
+            this._resultListBox.Size = new System.Drawing.Size(524, 264);
+            this._resultListBox.TabIndex = 1;
             // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(540, 311);
-            this.Controls.Add(this._listBox1);
-            this.Controls.Add(this._textBox1);
+            this.Controls.Add(this._resultListBox);
+            this.Controls.Add(this._patternTextBox);
             this.Name = "Form1";
             this.Text = "ClassViewer";
             this.ResumeLayout(false);
             this.PerformLayout();
         }
 
-        private System.Windows.Forms.TextBox _textBox1;
-        private System.Windows.Forms.ListBox _listBox1;
+        private System.Windows.Forms.TextBox _patternTextBox;
+        private System.Windows.Forms.ListBox _resultListBox;
     }
 }

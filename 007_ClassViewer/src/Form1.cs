@@ -18,70 +18,70 @@ namespace ClassViewer
 
         private void Form1_Load(object sender, EventArgs e)
         {
-            this._textBox1.TextChanged += new System.EventHandler(this.textBox1_TextChanged);
-            this._textBox1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textBox1_KeyDown);
+            this._patternTextBox.TextChanged += new System.EventHandler(this.patternTextBox_TextChanged);
+            this._patternTextBox.KeyDown += new System.Windows.Forms.KeyEventHandler(this.patternTextBox_KeyDown);
         }
 
-        private void textBox1_KeyDown(object sender, KeyEventArgs e)
+        private void patternTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             // Any index on an empty list is out of range, so navigation keys are ignored.
-            if (this._listBox1.Items.Count == 0)
+            if (this._resultListBox.Items.Count == 0)
             {
                 return;
             }
             if (e.KeyCode == Keys.PageUp)
             {
                 // Page keys move ten items and stop at either end without wrapping.
-                if (!(this._listBox1.SelectedIndex - 10 > -1))
-                    this._listBox1.SelectedIndex = 0;
+                if (!(this._resultListBox.SelectedIndex - 10 > -1))
+                    this._resultListBox.SelectedIndex = 0;
                 else
-                    this._listBox1.SelectedIndex -= 10;
+                    this._resultListBox.SelectedIndex -= 10;
                 // Marking the key handled stops the text box from also acting on it.
                 e.Handled = true;
             }
             if (e.KeyCode == Keys.PageDown)
             {
-                if (!(this._listBox1.SelectedIndex + 10 < this._listBox1.Items.Count))
-                    this._listBox1.SelectedIndex = this._listBox1.Items.Count - 1;
+                if (!(this._resultListBox.SelectedIndex + 10 < this._resultListBox.Items.Count))
+                    this._resultListBox.SelectedIndex = this._resultListBox.Items.Count - 1;
                 else
-                    this._listBox1.SelectedIndex += 10;
+                    this._resultListBox.SelectedIndex += 10;
                 e.Handled = true;
             }
             if (e.KeyCode == Keys.Down)
             {
                 // Down wraps from the last item to the first: with 5 items, index 4 becomes -1,
                 // then 0.
-                if (!(this._listBox1.SelectedIndex + 1 < this._listBox1.Items.Count))
-                    this._listBox1.SelectedIndex = -1;
-                this._listBox1.SelectedIndex += 1;
+                if (!(this._resultListBox.SelectedIndex + 1 < this._resultListBox.Items.Count))
+                    this._resultListBox.SelectedIndex = -1;
+                this._resultListBox.SelectedIndex += 1;
                 e.Handled = true;
             }
             if (e.KeyCode == Keys.Up)
             {
                 // Up wraps from the first item, or from no selection, to the last.
-                if (!(this._listBox1.SelectedIndex - 1 > -1))
-                    this._listBox1.SelectedIndex = this._listBox1.Items.Count - 1;
+                if (!(this._resultListBox.SelectedIndex - 1 > -1))
+                    this._resultListBox.SelectedIndex = this._resultListBox.Items.Count - 1;
                 else
-                    this._listBox1.SelectedIndex -= 1;
+                    this._resultListBox.SelectedIndex -= 1;
                 e.Handled = true;
             }
-            if (this._listBox1.SelectedIndex != -1 && e.KeyCode == Keys.Return)
+            if (this._resultListBox.SelectedIndex != -1 && e.KeyCode == Keys.Return)
             {
                 // Setting the text re-runs the search on the chosen line, and the caret goes to
                 // its end so typing continues.
-                this._textBox1.Text = (string)this._listBox1.SelectedItem;
-                this._textBox1.SelectionStart = this._textBox1.Text.Length;
+                this._patternTextBox.Text = (string)this._resultListBox.SelectedItem;
+                this._patternTextBox.SelectionStart = this._patternTextBox.Text.Length;
             }
         }
 
-        private void textBox1_TextChanged(object sender, EventArgs e)
+        private void patternTextBox_TextChanged(object sender, EventArgs e)
         {
-            this._listBox1.Items.Clear();
+            this._resultListBox.Items.Clear();
             // Nothing is searched until the pattern has at least four characters, so the list
             // stays cleared.
-            if (this._textBox1.Text.Length > 3)
+            if (this._patternTextBox.Text.Length > 3)
             {
-                string text = this._textBox1.Text;
+                string text = this._patternTextBox.Text;
                 // Splits the pattern into class, member, parameter type and return type, so
                 // "String Split(Char):String" gives String, Split, Char and String. Without a
                 // space the member name is absorbed into the class group.
@@ -161,20 +161,20 @@ namespace ClassViewer
                     }
                     foreach (var member in members)
                     {
-                        this._listBox1.Items.Add(member.ToString());
+                        this._resultListBox.Items.Add(member.ToString());
                     }
                 }
                 else
                 {
                     foreach (Type _type in types)
                     {
-                        this._listBox1.Items.Add(_type.FullName);
+                        this._resultListBox.Items.Add(_type.FullName);
                     }
                 }
             }
             // Preselect the first match so the arrow keys and Enter have a target.
-            if (this._listBox1.Items.Count != 0 && this._listBox1.SelectedIndex == -1)
-                this._listBox1.SelectedIndex = 0;
+            if (this._resultListBox.Items.Count != 0 && this._resultListBox.SelectedIndex == -1)
+                this._resultListBox.SelectedIndex = 0;
         }
         public class MyMethodInfo
         {
