@@ -10,7 +10,7 @@ namespace Tests
     public class WpfStartTests
     {
         [Theory]
-        [InlineData("002_WpfApplication3", "WpfApplication3")]
+        [InlineData("WpfApplication3", "WpfApplication3")]
         [InlineData("003_WpfApplication18", "WpfApplication18")]
         [InlineData("004_WpfApplication19", "WpfApplication19")]
         [InlineData("006_WpfApplication4", "WpfApplication4")]
