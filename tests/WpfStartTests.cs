@@ -12,7 +12,7 @@ namespace Tests
         [Theory]
         [InlineData("WpfApplication3", "WpfApplication3")]
         [InlineData("003_WpfApplication18", "WpfApplication18")]
-        [InlineData("004_WpfApplication19", "WpfApplication19")]
+        [InlineData("WpfApplication19", "WpfApplication19")]
         [InlineData("006_WpfApplication4", "WpfApplication4")]
         [InlineData("010_WpfApplication16", "WpfApplication16")]
         [InlineData("011_LevelEditor3", "LevelEditor3")]
