@@ -23,7 +23,7 @@ namespace Tests
                 {
                     Assert.Equal(new byte[] { 254, 89, 0 }, other.Read());
                     other.Read();
-                    client = Parts.Start("005_ConsoleApplication9", "ConsoleApplication9.exe");
+                    client = Parts.Start("ConsoleApplication9", "ConsoleApplication9.exe");
                     Assert.Equal("ID Received:1", client.StandardOutput.ReadLine());
 
                     // It tells its nick, then, once the map list has started a game, its position.
