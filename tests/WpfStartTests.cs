@@ -13,7 +13,7 @@ namespace Tests
         [InlineData("WpfApplication3", "WpfApplication3")]
         [InlineData("003_WpfApplication18", "WpfApplication18")]
         [InlineData("WpfApplication19", "WpfApplication19")]
-        [InlineData("006_WpfApplication4", "WpfApplication4")]
+        [InlineData("WpfApplication4", "WpfApplication4")]
         [InlineData("010_WpfApplication16", "WpfApplication16")]
         [InlineData("011_LevelEditor3", "LevelEditor3")]
         [InlineData("012_WpfApplication18", "WpfApplication18")]
