@@ -9,7 +9,7 @@ namespace Tests
         [Fact]
         public void PrintsWhatAClientSendsToPort80()
         {
-            var program = Parts.Start("009_ConsoleApplication1", "ConsoleApplication1.exe");
+            var program = Parts.Start("ConsoleApplication1", "ConsoleApplication1.exe");
             var output = new StringBuilder();
             // Its output is read until it is as long as expected, it ends, or 10 s pass.
             var reading = new Thread(() =>
