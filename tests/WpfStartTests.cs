@@ -14,7 +14,7 @@ namespace Tests
         [InlineData("003_WpfApplication18", "WpfApplication18")]
         [InlineData("WpfApplication19", "WpfApplication19")]
         [InlineData("WpfApplication4", "WpfApplication4")]
-        [InlineData("010_WpfApplication16", "WpfApplication16")]
+        [InlineData("WpfApplication16", "WpfApplication16")]
         [InlineData("011_LevelEditor3", "LevelEditor3")]
         [InlineData("012_WpfApplication18", "WpfApplication18")]
         [InlineData("016_WpfApplication33", "WpfApplication33")]
