@@ -15,7 +15,7 @@ namespace Tests
         [InlineData("WpfApplication19", "WpfApplication19")]
         [InlineData("WpfApplication4", "WpfApplication4")]
         [InlineData("WpfApplication16", "WpfApplication16")]
-        [InlineData("011_LevelEditor3", "LevelEditor3")]
+        [InlineData("LevelEditor3", "LevelEditor3")]
         [InlineData("012_WpfApplication18", "WpfApplication18")]
         [InlineData("016_WpfApplication33", "WpfApplication33")]
         [InlineData("018_SpaceGame", "SpaceGame")]
