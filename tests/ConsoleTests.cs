@@ -38,7 +38,7 @@ namespace Tests
         [Fact]
         public void PrintsOnlyTheMarkedMembers()
         {
-            var program = Parts.Start("013_ConsoleApplication10", "ConsoleApplication10.exe");
+            var program = Parts.Start("ConsoleApplication10", "ConsoleApplication10.exe");
             program.StandardInput.Close();
             string output = program.StandardOutput.ReadToEnd();
             program.WaitForExit();
