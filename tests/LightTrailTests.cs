@@ -42,7 +42,7 @@ namespace Tests
         public void AGameOverPacketFromThePeerEndsTheRound()
         {
             // The test is the client side of a hosted game.
-            Process host = Parts.Start("014_ConsoleApplication19", "ConsoleApplication19.exe");
+            Process host = Parts.Start("ConsoleApplication19", "ConsoleApplication19.exe");
             try
             {
                 host.StandardInput.WriteLine("1");
