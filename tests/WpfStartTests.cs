@@ -17,7 +17,7 @@ namespace Tests
         [InlineData("WpfApplication16", "WpfApplication16")]
         [InlineData("LevelEditor3", "LevelEditor3")]
         [InlineData("012_WpfApplication18", "WpfApplication18")]
-        [InlineData("016_WpfApplication33", "WpfApplication33")]
+        [InlineData("WpfApplication33", "WpfApplication33")]
         [InlineData("018_SpaceGame", "SpaceGame")]
         public void TheStartWindowIsWhereStartupUriLooks(string part, string name)
         {
