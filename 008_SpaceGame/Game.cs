@@ -123,9 +123,9 @@ namespace SpaceGame
             return _Source;
         }
 
-        private Surface LoadSurface(string _SpaceShipFile)
+        private Surface LoadSurface(string _FileName)
         {
-            string _Path = Path.Combine(Path.Combine(_RootDirectory, _Content), _SpaceShipFile);
+            string _Path = Path.Combine(Path.Combine(_RootDirectory, _Content), _FileName);
             Surface _Surface = new Surface(_Path);
             return _Surface;
         }
@@ -164,9 +164,9 @@ namespace SpaceGame
         }
         
 
-        private SurfaceCollection LoadAnimation(string _SpaceShipFile,Size _Size)
+        private SurfaceCollection LoadAnimation(string _FileName,Size _Size)
         {
-            string _Path = Path.Combine(Path.Combine(_RootDirectory, _Content), _SpaceShipFile);
+            string _Path = Path.Combine(Path.Combine(_RootDirectory, _Content), _FileName);
             Surface _Surface = new Surface(_Path);
             SurfaceCollection _SurfaceCollection = new SurfaceCollection();            
             _SurfaceCollection.Add(_Surface, _Size);
