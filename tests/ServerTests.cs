@@ -63,6 +63,23 @@ namespace Tests
                 Assert.Equal(new byte[] { 0, 23 }, b.Read());
             }
         }
+
+        [Fact]
+        public void KeepsRunningWhenAClientConnectsAndClosesAtOnce()
+        {
+            using (var a = new FrameClient(5300))
+            {
+                a.Read(); a.Read();
+                Parts.Connect(5300).Close();
+                Assert.Equal(new byte[] { 1, 23 }, a.Read(23));
+                using (var c = new FrameClient(5300))
+                {
+                    c.Read(); c.Read();
+                    a.Send(56, 1);
+                    Assert.Equal(new byte[] { 0, 56, 1 }, c.Read());
+                }
+            }
+        }
     }
 
     public class FirstServerTests : IDisposable

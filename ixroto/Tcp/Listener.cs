@@ -36,7 +36,22 @@ namespace ixroto.Tcp
             {
                   _TcpClient.ReceiveBufferSize = 100;
                   _TcpClient.SendBufferSize = 100;
-                  NetworkStream _Stream = _TcpClient.GetStream();
+                  NetworkStream _Stream;
+                  try
+                  {
+                        _Stream = _TcpClient.GetStream();
+                  }
+                  // The peer left before listening began, and a failed send already marked the
+                  // client not connected, as _Connected tells; which of the two the check throws
+                  // depends on when that send fails.
+                  catch (System.InvalidOperationException)
+                  {
+                        return;
+                  }
+                  catch (IOException)
+                  {
+                        return;
+                  }
                   BinaryReader _Reader = new BinaryReader(_Stream);
                   while (_TcpClient.Connected)
                   {
