@@ -73,8 +73,8 @@ namespace ixroto.Tcp
                         catch (EndOfStreamException)
                         {
                               // The peer closed the connection: closing ours lets _Connected
-                              // tell it and ends the loop.
-                              _TcpClient.Close();
+                              // tell it and ends the loop; no send runs meanwhile (see Sender).
+                              lock (_TcpClient) _TcpClient.Close();
                         }
                         catch (System.Net.Sockets.SocketException)
                         {

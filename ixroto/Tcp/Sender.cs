@@ -7,7 +7,10 @@ namespace ixroto.Tcp
             public TcpClient _TcpClient;
             public void Send(byte[] _buffer)
             {
-                  // Nothing is sent once the client reports it is disconnected.
+                  // Nothing is sent once the client reports it is disconnected. The lock keeps the
+                  // reader from closing the socket between this check and the send, where the send
+                  // would meet a disposed socket, or mark a closed one connected again.
+                  lock (_TcpClient)
                   if (_TcpClient.Connected)
                   {
                         try
