@@ -40,7 +40,9 @@ namespace Server
 				TcpClient _TcpClient = _Listener.AcceptTcpClient();
 				Client _Client = new Client(_TcpClient);
 				_Client._Clients = _Clients;
-				_Client._id = Arrays.putToNextFreePlace(_Client, _Clients);
+				// The list is shared with every client's relay, so the add takes its lock.
+				lock (_Clients)
+					_Client._id = Arrays.putToNextFreePlace(_Client, _Clients);
 				_Client.StartListen();
 			}
 		}
@@ -96,8 +98,13 @@ namespace Server
 			buffer[0] = (byte) _id;
 			System.Buffer.BlockCopy(_data, 0, buffer, 1,
 			                        _data.Length);
-			// The loop includes the sender itself, so every player gets its own packets back.
-			foreach (Client client in _Clients)
+			// The loop includes the sender itself, so every player gets its own packets back. It
+			// walks a copy taken under the list's lock, so a join neither changes the list during
+			// the walk nor waits on a send.
+			Client[] clients;
+			lock (_Clients)
+				clients = _Clients.ToArray();
+			foreach (Client client in clients)
 			{
 				client.Send(buffer);
 			}
